@@ -1,0 +1,197 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+/// <summary>
+/// 继续游戏界面
+/// </summary>
+public class ContinueGamePanel : BasePanel
+{
+    //玩家存档控件
+    public InputField SerchFilesInputField;
+    public Button SerchSureButton;
+    public Button SerchExitButton;
+    public Transform FilePlayerPos;
+    private GameObject PalyerGameObj;
+    //玩家属性控件
+    public Text HpValue;
+    public Text PhyValue;
+    public Text AtkValue;
+    public Text DefValue;
+    public Text Task1Value;
+    public Text Task2Value;
+    //选中状态下直接旋转
+    private bool isSel = false;
+    private Quaternion InitRotation;
+    //UI存档的内容存放
+    public ScrollRect FilesScrollView;
+    /// <summary>
+    /// Saves the pivot's starting rotation so FixedUpdate can snap the model back to it when the
+    /// mouse is released.
+    /// </summary>
+    public override void Init()
+    {
+        InitRotation = FilePlayerPos.rotation;
+        //搜索
+        SerchFilesInputField.onEndEdit.AddListener((string UID) =>
+        {
+            if(UID!= "")
+            {
+                // JsonButtonIndexList holds save UIDs in the same order as JsonUIDButtonList, so a
+                // position in one list names the matching button in the other.
+                foreach(int Index in JsonButtonIndexList)
+                {
+                    if(Index == int.Parse(UID))
+                    {
+                        RectTransform item0 = JsonUIDButtonList[0].GetComponent<RectTransform>();
+                        RectTransform itemc = JsonUIDButtonList[JsonButtonIndexList.IndexOf(Index)].GetComponent<RectTransform>();
+						//第一个Button和目标Button交换位置
+						Vector3 vce = item0.position;
+                        item0.position = itemc.position;
+                        itemc.position = vce;
+                        // Both lists must be swapped the same way as the screen positions.
+                        // Otherwise a button's list position no longer matches its UID, and the
+                        // click handler reads the wrong save.
+                        tempButton = JsonUIDButtonList[0];
+                        JsonUIDButtonList[0] = JsonUIDButtonList[JsonButtonIndexList.IndexOf(Index)];
+                        JsonUIDButtonList[JsonButtonIndexList.IndexOf(Index)] = tempButton;
+                        // The position is saved before slot 0 is overwritten. After the write,
+                        // IndexOf(Index) returns 0, so line 55 reads back the same value.
+                        int temp = JsonButtonIndexList.IndexOf(Index);
+                        tempUID = JsonButtonIndexList[0];
+                        JsonButtonIndexList[0] = JsonButtonIndexList[JsonButtonIndexList.IndexOf(Index)];
+                        JsonButtonIndexList[temp] = tempUID;
+                        // UIDs are taken as unique, so the search stops at the first match.
+                        break;
+                    }
+                }
+            }
+		});
+        SerchSureButton.onClick.AddListener(() =>
+        {
+            //关闭资源
+            UIManager.Instance.HidePanel<ContinueGamePanel>(true);
+            //跳转ReceiveTask场景
+            SceneManager.LoadScene("ReceiveTask");
+        });
+        SerchExitButton.onClick.AddListener(() =>
+        {
+            //关闭自身
+            UIManager.Instance.HidePanel<ContinueGamePanel>(false);
+            //加载开始页面
+            UIManager.Instance.ShowPanel<BeginPanel>(false);
+        });
+        
+        //转换数据到其他Panel中
+        foreach (Button Buttonitem in JsonUIDButtonList)
+        {
+            // The index is found on each click rather than captured once, so it follows any swap
+            // made by the search.
+            Buttonitem.onClick.AddListener(() =>
+            {
+                //数据转换保存
+                int Index = JsonUIDButtonList.IndexOf(Buttonitem);
+                // The button's list position is used directly as an index into PlayerDataList.
+                // This needs both lists to keep the same order as the loaded save data.
+                HpValue.text = JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].PlayerHp.ToString();
+                PhyValue.text = JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].PlayerPhy.ToString();
+                AtkValue.text = JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].PlayerAtk.ToString();
+                DefValue.text = JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].PlayerDef.ToString();
+                //CurrentTaskID默认为1,0开始
+                if(JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].CurrentTaskID == 1 && JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].isFinshTask==true)
+                {
+                    Task1Value.text = "完成";
+                }
+                else if(JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].CurrentTaskID > 1 )
+                {
+                    Task1Value.text = "完成";
+                    if(JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].isFinshTask==true)
+                    {
+                        Task2Value.text = "完成";
+                    }
+                }
+                else
+                {
+                    Task1Value.text = "未完成";
+                    Task2Value.text = "未完成";
+                }
+                //如果玩家没删除,模型随着不同玩家而变化
+                if(FilePlayerPos.childCount!= 0)
+                {
+                    Destroy(PalyerGameObj);
+                }
+                PalyerGameObj = Instantiate(Resources.Load<GameObject>(JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].PlayerResourceName.ToString()));
+                PalyerGameObj.transform.SetParent(FilePlayerPos,false);
+                // Moves the whole model hierarchy to the UI layer, so the layer-masked raycast in
+                // FixedUpdate can hit it.
+                SetLayerRecursively(PalyerGameObj,LayerMask.NameToLayer("UI"));
+                //拖拽玩家时旋转
+                //关闭CharacterController(UI中状态),不接受射线检测
+                Destroy(PalyerGameObj.transform.GetComponent<CharacterController>());
+                //添加碰撞器在玩家身上
+                CapsuleCollider collider = PalyerGameObj.AddComponent<CapsuleCollider>();
+                collider.isTrigger = true;
+                // The capsule is centred at 0.93 with a height of 1.97, so it covers the model
+                // from the ground up to about head height.
+                collider.center = new Vector3(0,0.93f,0);
+                collider.height = 1.97f;
+            });
+        }
+        
+    }
+
+    public override void ShowMe(bool isFade = true)
+    {
+        base.ShowMe(isFade);
+        // Save data is reloaded on every show, and one button is created per save in file order.
+        // The buttons are added to the lists without clearing them first.
+        JsonPlayerGameDataMgr.Instance.LoadPlayerData();
+        //存档数量
+        for(int i = 0; i < JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList.Count;++i)
+        {
+            Button buttonUID = Instantiate(Resources.Load<Button>("UI/JsonUIDButton"));
+            buttonUID.transform.SetParent(FilesScrollView.content,false);
+            buttonUID.GetComponent<JsonUIDButton>().InitJsonUIDButton
+                (JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[i].UID.ToString()
+                ,JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[i].PlayerName);
+            JsonUIDButtonList.Add(buttonUID);
+            JsonButtonIndexList.Add(JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[i].UID);
+        }
+    }
+
+    //将模型转成UI图层
+    public void SetLayerRecursively(GameObject obj, int layer)
+    {
+        obj.layer = layer;
+        foreach(Transform child in obj.transform)
+        {
+            SetLayerRecursively(child.gameObject, layer);
+        }
+    }
+    private List<Button> JsonUIDButtonList = new List<Button>();
+    private List<int> JsonButtonIndexList = new List<int>();
+    //存储Json存档ID
+    private Button tempButton;
+    private int tempUID;
+    void FixedUpdate()
+    {
+        //玩家转动
+        if (Input.GetMouseButtonDown(0) && Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), 1000, 1 << LayerMask.NameToLayer("UI")))
+        {
+            isSel = true;
+        }
+        if (Input.GetMouseButton(0) && isSel)
+        {
+            // Each step turns the model around the vertical axis by the horizontal mouse axis
+            // times 20 degrees. For example, an axis reading of 0.5 turns it by 10 degrees.
+            FilePlayerPos.rotation *= Quaternion.AngleAxis(Input.GetAxis("Mouse X") * 20, Vector3.up);
+        }
+        // On release, the drag ends and the model snaps back to the rotation saved in Init.
+        if (Input.GetMouseButtonUp(0))
+        {
+            isSel = false;
+            FilePlayerPos.rotation = InitRotation;
+        }
+    }
+
+}

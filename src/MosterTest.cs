@@ -1,0 +1,34 @@
+using UnityEngine;
+/// <summary>
+/// 测试怪物攻击
+/// </summary>
+public class MosterTest : MonoBehaviour
+{
+    private Animator MosterAnimator;
+    void Start()
+    {
+        MosterAnimator=GetComponent<Animator>();
+    }
+
+    void Update()
+    {
+        
+    }
+    void OnCollisionEnter(Collision collision)
+    {
+        var collisionGameObject = collision.gameObject;
+
+        Collider collider = collision.collider;
+        if (collisionGameObject.CompareTag("Player"))
+        {
+            // 取得碰撞体游戏对象的接口
+            Collider col = collider.GetComponent<Collider>();
+            // Touching the player only plays the hurt trigger; no damage is applied.
+            MosterAnimator.SetTrigger("Hurt");
+        }
+    }
+    public  void Wound()
+    {
+        MosterAnimator.SetTrigger("Hurt");
+    }
+}

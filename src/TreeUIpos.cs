@@ -1,0 +1,54 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+/// <summary>
+/// 发射闪电的树
+/// </summary>
+public class TreeUIpos : MonoBehaviour
+{
+    public GameObject Pos;
+    GameObject Tree;
+    private void Start()
+    {
+        Pos.SetActive(false);
+        XMLGameDataMgr.Instance.LoadKeyCode();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        CheckPlayer();
+        // Each press while the prompt is visible takes another tree from the pool and starts
+        // another delayed victory panel.
+        if (Pos.activeSelf && Input.GetKeyDown((KeyCode)XMLGameDataMgr.Instance.keyCodeslist[(int)XMLGameDataMgr.Key.AtkODialog]))
+        {
+            Tree = Pool.Instance.GetObj("Prefabs/Trees/Tree2");
+            Tree.transform.position = new Vector3(5.73f, 0.8f, 80.58f); 
+            Tree.transform.localScale = new Vector3(1.5f,1.5f,1.5f);
+            StartCoroutine(ShowVictoy());
+        }
+    }
+    public void CheckPlayer()
+    {
+        // This uses the same 6 x 2 x 6 proximity box as NpcDialog.
+        Collider[] colliders = Physics.OverlapBox(transform.position, new Vector3(3, 1, 3), Quaternion.identity, 1 << LayerMask.NameToLayer("Player"));
+        if (colliders.Length != 0)
+        {
+            Pos.SetActive(true);
+        }
+        else
+        {
+            Pos.SetActive(false);
+        }
+    }
+    /// <summary>
+    /// 协程延迟显示胜利界面
+    /// </summary>
+    IEnumerator ShowVictoy()
+    {
+        // The 3 second WaitForSeconds uses scaled time, so it will not finish while timeScale is
+        // 0.
+        yield return new WaitForSeconds(3f);
+        UIManager.Instance.ShowPanel<VictoryPanel>(false);
+    }
+}

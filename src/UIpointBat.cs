@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Fills the bar by the ratio of current to initial HP of the BatMoster on the same object.
+/// </summary>
+public class UIpointBat : MonoBehaviour {
+    private float HP;
+    private float InitHp;
+    public Image Hpinfo;
+    public BatMoster BatHPinfo;
+    // Use this for initialization
+    void Start () {
+        Hpinfo.GetComponent<Image>();
+        Hpinfo.fillAmount = 1;
+        BatHPinfo = transform.GetComponent<BatMoster>();
+    }
+	
+	// Update is called once per frame
+	void Update () {
+        HP = BatHPinfo.Hp;
+        InitHp = BatHPinfo.InitHp;
+        if (Hpinfo.fillAmount >= 0)
+        {
+            // Example: Hp 30 of InitHp 120 gives a fill of 0.25.
+            Hpinfo.fillAmount = HP / InitHp;
+        }
+        else Hpinfo.fillAmount = 0;
+    }
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Fills the bar by the ratio of current to initial HP of the EggletMoster on the same object.
+/// </summary>
+public class UIpointEgglet : MonoBehaviour {
+    private float HP;
+    private float InitHp;
+    public Image Hpinfo;
+    public EggletMoster EggletHPinfo;
+    // Use this for initialization
+    void Start () {
+        Hpinfo.GetComponent<Image>();
+        Hpinfo.fillAmount = 1;
+        EggletHPinfo = transform.GetComponent<EggletMoster>();
+    }
+	
+	// Update is called once per frame
+	void Update () {
+        HP = EggletHPinfo.Hp;
+        InitHp = EggletHPinfo.InitHp;
+        if (Hpinfo.fillAmount >= 0)
+        {
+            // Example: Hp 30 of InitHp 120 gives a fill of 0.25.
+            Hpinfo.fillAmount = HP / InitHp;
+        }
+        else Hpinfo.fillAmount = 0; 
+    }
+}
