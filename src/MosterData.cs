@@ -14,7 +14,7 @@ public class MosterInfo
 
     public int Hp;
 
-    public double Speed;
+    public float Speed;
 
     public int Def;
 

@@ -48,6 +48,15 @@ public class XMLGameDataMgr
     //储存键位的数组
     public List<KeyCode> keyCodeslist = new List<KeyCode>();
 
+    /// <summary>
+    /// Slots of keyCodeslist by what they do.
+    /// </summary>
+    public enum Key
+    {
+        //攻击和对话
+        AtkODialog = 5,
+    }
+
     private XMLGameDataMgr()
     {
 
