@@ -40,7 +40,7 @@ namespace Host
 
         public void RunFrames(int count)
         {
-            string scene = SceneManager.GetActiveScene().name;
+            int loads = PlayerLoop.scenesLoaded;
             for (int i = 0; i < count && !PlayerLoop.QuitRequested; i++)
             {
                 PlayerLoop.RunFrame(FrameLength);
@@ -49,7 +49,7 @@ namespace Host
             {
                 output.WriteLine("the game quit");
             }
-            else if (SceneManager.GetActiveScene().name != scene)
+            else if (PlayerLoop.scenesLoaded != loads)
             {
                 output.WriteLine("scene: " + SceneManager.GetActiveScene().name);
             }
@@ -80,7 +80,7 @@ namespace Host
                     Press(words);
                     break;
                 case "axis":
-                    Axis(words);
+                    Axis(rest);
                     break;
                 case "wait":
                     if (Number(rest, "SECONDS") is float seconds)
@@ -269,15 +269,15 @@ namespace Host
             }
         }
 
-        void Axis(string[] words)
+        void Axis(string rest)
         {
-            bool counted = words.Length > 3 && int.TryParse(words.Last(), out _);
-            string name = string.Join(" ", words.Skip(1).SkipLast(counted ? 2 : 1));
-            if (!Axes.Contains(name))
+            string name = Axes.FirstOrDefault(a => (rest + " ").StartsWith(a + " "));
+            string[] words = rest.Substring(name?.Length ?? 0).Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (name == null)
             {
-                output.WriteLine($"'{name}' is not an input axis: the axes are {string.Join(", ", Axes)}");
+                output.WriteLine($"no input axis in '{rest}': the axes are {string.Join(", ", Axes)}");
             }
-            else if (Number(words[words.Length - (counted ? 2 : 1)], "VALUE") is float value && Count(words, counted ? words.Length - 1 : words.Length) is int frames)
+            else if (Number(words.FirstOrDefault() ?? "", "VALUE") is float value && Count(words, 1) is int frames)
             {
                 PlayerLoop.HoldAxis(name, value, frames);
                 output.WriteLine($"{name} is held at {Format(value)} for the coming {frames} frame(s)");
@@ -315,7 +315,8 @@ namespace Host
             }
             foreach (GameObject g in Named(name))
             {
-                output.WriteLine($"{g.name}: {(g.activeInHierarchy ? "active" : "inactive")}, position {g.transform.position}");
+                output.WriteLine($"{g.name}: {(g.activeInHierarchy ? "active" : "inactive")}, position {g.transform.position}, rotation {g.transform.eulerAngles}"
+                    + (g.transform.childCount > 0 ? ", children " + Format(g.transform.children.Select(c => c.name).ToList()) : ""));
                 foreach (Component c in g.components)
                 {
                     string state = c switch

@@ -31,6 +31,7 @@ public class BossShadow : BossMoster
     void Start ()
     {
         obj = GameObject.Find ("Prefabs/Player001");
+        DistanceToPlayer = Vector3.Distance (transform.position, obj.transform.position);
         ShadowState = BossState.Stunned;
     }
     void Update ()

@@ -152,7 +152,7 @@ namespace UnityEngine
         static float Degrees(double radians)
         {
             double d = radians * 180 / Math.PI % 360;
-            return (float)(d < 0 ? d + 360 : d);
+            return (float)(d < 0 ? d + 360 : d + 0.0);
         }
 
         static Quaternion FromMatrix(float m00, float m01, float m02, float m10, float m11, float m12, float m20, float m21, float m22)

@@ -46,8 +46,8 @@ namespace UnityEngine
             transform.position += motion;
             Bounds now = bounds;
             float floor = Physics.Solid(~0).Select(c => c.bounds)
-                .Where(b => b.max.y <= bottom + 1e-4f && b.max.y > now.min.y && Math.Abs(b.center.x - now.center.x) < b.extents.x + now.extents.x
-                    && Math.Abs(b.center.z - now.center.z) < b.extents.z + now.extents.z)
+                .Where(b => b.max.y <= bottom + 1e-4f && b.max.y > now.min.y && Math.Abs(b.center.x - now.center.x) < b.extents.x + now.extents.x - 1e-3f
+                    && Math.Abs(b.center.z - now.center.z) < b.extents.z + now.extents.z - 1e-3f)
                 .Select(b => b.max.y).DefaultIfEmpty(float.NegativeInfinity).Max();
             if (floor > now.min.y)
             {

@@ -24,7 +24,7 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         internal static float deltaTime;
         internal static string activeScene = "", sceneToLoad;
-        static int frame;
+        internal static int frame, scenesLoaded;
 
         class Routine
         {
@@ -71,7 +71,7 @@ namespace UnityEngine
             RunRoutines();
             Event.current = Input.KeyEvent();
             Each("OnGUI");
-            EndFrame(seconds);
+            EndFrame();
             Input.EndFrame();
         }
 
@@ -244,7 +244,7 @@ namespace UnityEngine
             }
         }
 
-        static void EndFrame(float seconds)
+        static void EndFrame()
         {
             foreach (var entry in destroyLater.ToArray())
             {
@@ -267,6 +267,7 @@ namespace UnityEngine
                     DestroyNow(g);
                 }
                 activeScene = scene;
+                scenesLoaded++;
                 Scenes[scene]();
             }
             behaviours.RemoveAll(b => b.destroyed);
