@@ -64,6 +64,7 @@ public class BossMoster : MonoBehaviour
     {
         yield return new WaitForSeconds (time);
         Pool.Instance.SetObj (name, obj);
-        UIManager.Instance.ShowPanel<VictoryPanel> (false);
+        if (obj == gameObject)
+            UIManager.Instance.ShowPanel<VictoryPanel> (false);
     }
 }

@@ -241,8 +241,7 @@ public class BossShadow : BossMoster
             gameObject.transform.rotation = transform.rotation;
             gameObject.transform.position = this.gameObject.transform.position + transform.forward * 1.6f + transform.up * 1.3f;
             item.GetComponent<TestPlayer> ().Wound (Atk + 5);
-            // Effects use the 0.3 second default delay; BossEnterPool also opens the victory panel
-            // each time it runs.
+            // Effects use the 0.3 second default delay.
             StartCoroutine (BossEnterPool ("Effects/BossSkill1RedShadow", gameObject));
         }
     }

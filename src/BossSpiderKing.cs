@@ -254,8 +254,7 @@ public class BossSpiderKing : BossMoster
             // Drains 15 Phy, less than the 25 BossShadow's smoke drains.
             testPlayer.Phy -= 15;
             item.GetComponent<TestPlayer> ().Wound (Atk + 2);
-            // The effect stays 2 seconds before returning to the pool, and the victory panel is
-            // shown then too.
+            // The effect stays 2 seconds before returning to the pool.
             StartCoroutine (BossEnterPool ("Effects/BossSpiderKingSkill2", gameObject, 2f));
         }
     }

@@ -90,9 +90,9 @@ public class ContinueGamePanel : BasePanel
             Buttonitem.onClick.AddListener(() =>
             {
                 //数据转换保存
-                int Index = JsonUIDButtonList.IndexOf(Buttonitem);
-                // The button's list position is used directly as an index into PlayerDataList.
-                // This needs both lists to keep the same order as the loaded save data.
+                // The button's UID, kept at its position in JsonButtonIndexList, finds its save in
+                // PlayerDataList, whatever order a search has put the buttons in.
+                int Index = JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList.FindIndex(p => p.UID == JsonButtonIndexList[JsonUIDButtonList.IndexOf(Buttonitem)]);
                 HpValue.text = JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].PlayerHp.ToString();
                 PhyValue.text = JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].PlayerPhy.ToString();
                 AtkValue.text = JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].PlayerAtk.ToString();

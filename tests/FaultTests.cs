@@ -1,0 +1,33 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Two faults that gave wrong results (issue 5).
+public class FaultTests : GameTest
+{
+    static string Label(string name) => Find(name).GetComponent<Text>().text;
+
+    [Fact]
+    public void A_save_moved_to_the_top_by_a_search_shows_its_own_data_and_the_other_save_its_own()
+    {
+        Saves(new PlayerInfo { UID = 1, PlayerName = "Ann" }, new PlayerInfo { UID = 2, PlayerName = "Bob", PlayerHp = 80, CurrentTaskID = 3, isFinshTask = true });
+        Do("click ContinueGameButton", "type SerchFilesInputField 2", "click Bob");
+        Assert.Equal(("80", "完成", "完成"), (Label("HpValue"), Label("Task1Value"), Label("Task2Value")));
+        Do("click Ann");
+        Assert.Equal(("50", "未完成", "未完成"), (Label("HpValue"), Label("Task1Value"), Label("Task2Value")));
+    }
+
+    [Fact]
+    public void Only_the_boss_own_death_opens_the_victory_panel()
+    {
+        Play(new PlayerInfo { UID = 1, CurrentTaskID = 1 });
+        Talk(1);
+        Place("Player001", -19, 217);
+        Do("send BossShadow BossShadowSkill2Event", "wait 1");
+        Assert.True(Player.Hp < 50);
+        Assert.DoesNotContain("VictoryPanel", Do("look"));
+        Assert.False(JsonMgr.Instance.LoadData<BagData>("BagData").BagDataList[0].Sword6_L_State);
+        Script<BossShadow>().Die();
+        Assert.Contains("VictoryPanel", Do("wait 3.1", "look"));
+    }
+}
