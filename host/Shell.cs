@@ -239,17 +239,21 @@ namespace Host
                 output.WriteLine($"no slider or toggle '{name}' on the screen");
                 return;
             }
-            if (g.GetComponent<Slider>() is Slider slider && Number(value, "VALUE") is float number)
+            if (g.GetComponent<Slider>() is Slider slider)
             {
+                if (Number(value, "VALUE") is not float number)
+                {
+                    return;
+                }
                 slider.value = number;
             }
-            else if (g.GetComponent<Toggle>() is Toggle toggle && bool.TryParse(value, out bool on))
+            else if (bool.TryParse(value, out bool on))
             {
-                toggle.isOn = on;
+                g.GetComponent<Toggle>().isOn = on;
             }
             else
             {
-                output.WriteLine(g.GetComponent<Slider>() == null ? $"VALUE must be true or false, not '{value}'" : "");
+                output.WriteLine($"VALUE must be true or false, not '{value}'");
                 return;
             }
             output.WriteLine($"set {name} to {value}");
@@ -258,12 +262,14 @@ namespace Host
 
         void Press(string[] words)
         {
-            if (words.Length < 2 || int.TryParse(words[1], out _) || !Enum.TryParse(words[1], true, out KeyCode key))
+            string keyName = Enum.GetNames<KeyCode>().FirstOrDefault(k => k.Equals(words.ElementAtOrDefault(1), StringComparison.OrdinalIgnoreCase));
+            if (keyName == null)
             {
                 output.WriteLine($"'{string.Join(" ", words.Skip(1))}' is not a key: give a KeyCode name such as W, Space or Mouse0");
             }
             else if (Count(words, 2) is int frames)
             {
+                KeyCode key = Enum.Parse<KeyCode>(keyName);
                 PlayerLoop.Hold(key, frames);
                 output.WriteLine($"{key} is held for the coming {frames} frame(s)");
             }

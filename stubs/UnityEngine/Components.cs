@@ -135,7 +135,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        float duration = 1, startLifetimeMultiplier = 1;
+        float duration = 5, startLifetimeMultiplier = 5;
         public MainModule main => new MainModule(this);
 
         public struct MainModule

@@ -64,7 +64,7 @@ namespace UnityEngine
 
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        None = 0, FreezeAll = 126
     }
 
     public class Collision
