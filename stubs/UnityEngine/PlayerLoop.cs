@@ -1,6 +1,7 @@
 // Engine stand-in (see README): the engine's player loop. Messages are called by name as the engine
-// calls them (private ones too); a frame runs Start, FixedUpdate and physics, Update, the stand-in's
-// own components, coroutines, OnGUI, then destroys and scene loads. PlayerLoop's public members are
+// calls them (private ones too); a frame runs Start, FixedUpdate and physics (not while time is
+// stopped, as in the engine), Update, the stand-in's own components, coroutines, OnGUI, then
+// destroys and scene loads. PlayerLoop's public members are
 // the entry points the host and tests drive it by.
 using System;
 using System.Collections;
@@ -24,7 +25,8 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         internal static float deltaTime;
         internal static string activeScene = "", sceneToLoad;
-        internal static int frame, scenesLoaded;
+        internal static int scenesLoaded;
+        static int frame;
 
         class Routine
         {
