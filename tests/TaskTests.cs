@@ -37,6 +37,20 @@ public class TaskTests : GameTest
     }
 
     [Fact]
+    public void BossSpiderKing_chases_the_player_in_the_dungeon_and_its_skill_hurts_and_drains_Phy()
+    {
+        Play(new PlayerInfo { UID = 1, CurrentTaskID = 3, isFinshTask = true });
+        Talk(1);
+        var boss = Script<BossSpiderKing>();
+        Assert.InRange(boss.DistanceToPlayer, 17, 20);
+        Do("wait 5");
+        Assert.InRange(boss.DistanceToPlayer, 0, 2.7f);
+        Assert.True(Find("BossHpPos").activeSelf);
+        Do("send BossSpiderKing BossSpiderKingSkill2Event");
+        Assert.Equal((50 - (14 + 2 - 2), 100 - 15), (Player.Hp, Player.Phy));
+    }
+
+    [Fact]
     public void Near_the_lightning_tree_key_5_grows_it_and_opens_victory_3_seconds_later()
     {
         Play(new PlayerInfo { UID = 1, CurrentTaskID = 2 });
