@@ -300,12 +300,13 @@ namespace Host
         // As an animation event does: calls the method on the scripts of the object.
         void Send(string name, string method)
         {
-            var target = Named(name).Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>())
+            List<GameObject> active = Named(name).Where(g => g.activeInHierarchy).ToList();
+            var target = active.SelectMany(g => g.components.OfType<MonoBehaviour>())
                 .Select(c => (script: c, call: c.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, System.Type.EmptyTypes)))
                 .FirstOrDefault(t => t.call != null);
             if (target.call == null)
             {
-                output.WriteLine(Named(name).Any(g => g.activeInHierarchy) ? $"{name} has no script with a method {method}" : $"no active object '{name}'");
+                output.WriteLine(active.Count > 0 ? $"{name} has no script with a method {method}" : $"no active object '{name}'");
                 return;
             }
             PlayerLoop.Guard(() => target.call.Invoke(target.script, null));
@@ -315,11 +316,12 @@ namespace Host
 
         void Show(string name)
         {
-            if (Named(name).Count == 0)
+            List<GameObject> found = Named(name);
+            if (found.Count == 0)
             {
                 output.WriteLine($"no object '{name}'");
             }
-            foreach (GameObject g in Named(name))
+            foreach (GameObject g in found)
             {
                 output.WriteLine($"{g.name}: {(g.activeInHierarchy ? "active" : "inactive")}, position {g.transform.position}, rotation {g.transform.eulerAngles}"
                     + (g.transform.childCount > 0 ? ", children " + Format(g.transform.children.Select(c => c.name).ToList()) : ""));
