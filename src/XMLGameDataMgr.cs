@@ -236,8 +236,9 @@ public class XMLGameDataMgr
         // Mouse0, Mouse2 and Mouse1.
         operationKeyCodeData = XmlDataMgr.Instance.LoadData(typeof(OperationKeyCodeData), "OperationKeyCodeData") as OperationKeyCodeData;
         string Temp = "";
-        // Results are appended to keyCodeslist, so each call adds to what earlier calls left; a
-        // name that matches nothing adds no entry.
+        // Each call refills keyCodeslist with the bindings now saved; a name that matches
+        // nothing adds no entry.
+        keyCodeslist.Clear();
         for (int i = 0; i < operationKeyCodeData.KeyCodeList.Count; i++)
         {
             foreach (KeyCode code in System.Enum.GetValues(typeof(KeyCode)))

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Two faults that gave wrong results (issue 5).
+// Faults that gave wrong results (issues 5 and 8).
 public class FaultTests : GameTest
 {
     static string Label(string name) => Find(name).GetComponent<Text>().text;
@@ -29,5 +29,17 @@ public class FaultTests : GameTest
         Assert.False(JsonMgr.Instance.LoadData<BagData>("BagData").BagDataList[0].Sword6_L_State);
         Script<BossShadow>().Die();
         Assert.Contains("VictoryPanel", Do("wait 3.1", "look"));
+    }
+
+    [Fact]
+    public void A_key_rebound_in_the_settings_is_the_key_played_with_in_the_same_run()
+    {
+        Do("click SettingGameButton", "click OperationButton", "click Skill1Key", "press K", "wait 0.05", "click SaveExitButton",
+            "click BeginGameButton", "type InputUID 5", "type InputName Bo", "click CreateSureButton", "wait 0.5", "press Q", "wait 0.05");
+        var parameters = Find("Player001").GetComponent<Animator>().parameters;
+        Assert.False(parameters.ContainsKey("Skill1"));
+        Do("press K", "wait 0.05", "press I", "wait 0.05");
+        Assert.True((bool)parameters["Skill1"]);
+        Assert.Equal("K", Label("Skill1NameValue"));
     }
 }
