@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Faults that gave wrong results (issues 5 and 8).
+// Faults that gave wrong results (issues 5, 8 and 11).
 public class FaultTests : GameTest
 {
     static string Label(string name) => Find(name).GetComponent<Text>().text;
@@ -41,5 +41,15 @@ public class FaultTests : GameTest
         Do("press K", "wait 0.05", "press I", "wait 0.05");
         Assert.True((bool)parameters["Skill1"]);
         Assert.Equal("K", Label("Skill1NameValue"));
+    }
+
+    [Fact]
+    public void The_final_skill_hurts_the_bumble_beside_the_player()
+    {
+        Play(new PlayerInfo { UID = 1 });
+        BumbleMoster bumble = Script<BumbleMoster>();
+        Place("Player001", bumble.transform.position.x + 1.1f, bumble.transform.position.z);
+        Do("press R", "wait 0.05", "send Player001 FianlSkillEffect");
+        Assert.Equal(30 - (25 - 2), bumble.Hp);
     }
 }
