@@ -135,8 +135,9 @@ public class BatMoster : BaseMoster
         {
             CurrentState = MosterState.Stunned;
         }
-        // Wraps the index, so points 0,1,2 give 0,1,2,0,...
-        if (i >= vector3s.Count)
+        // Wraps the index, so points 0,1,2 give 0,1,2,0,...; the -1 stored for an empty list
+        // starts again at 0.
+        if (i < 0 || i >= vector3s.Count)
         {
             i = 0;
         }

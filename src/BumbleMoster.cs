@@ -158,8 +158,8 @@ public class BumbleMoster : MonoBehaviour
         {
             CurrentState = MosterAgentState.Stunned;
         }
-        // Wraps the index so the route loops.
-        if (i >= vector3s.Count)
+        // Wraps the index so the route loops, and resets the -1 stored for an empty route.
+        if (i < 0 || i >= vector3s.Count)
         {
             i = 0;
         }

@@ -76,6 +76,8 @@ public class CameraText : MonoBehaviour
         {
             transform.position = oldPosition;
             transform.rotation = oldRotation;
+            // Only the tilt is undone: the turn the player made with the camera is kept.
+            transform.RotateAround(PlayerTransform.position, PlayerTransform.up, Input.GetAxis("Mouse X") * rotatespeedH * Time.deltaTime);
         }
         // The offset is recomputed here so that zoom works on the rotated direction.
         offsetPosition = transform.position - PlayerTransform.position;

@@ -26,7 +26,7 @@ public class ContinueGamePanel : BasePanel
     //UI存档的内容存放
     public ScrollRect FilesScrollView;
     /// <summary>
-    /// Saves the pivot's starting rotation so FixedUpdate can snap the model back to it when the
+    /// Saves the pivot's starting rotation so Update can snap the model back to it when the
     /// mouse is released.
     /// </summary>
     public override void Init()
@@ -41,7 +41,7 @@ public class ContinueGamePanel : BasePanel
                 // position in one list names the matching button in the other.
                 foreach(int Index in JsonButtonIndexList)
                 {
-                    if(Index == int.Parse(UID))
+                    if(int.TryParse(UID, out int SerchUID) && Index == SerchUID)
                     {
                         RectTransform item0 = JsonUIDButtonList[0].GetComponent<RectTransform>();
                         RectTransform itemc = JsonUIDButtonList[JsonButtonIndexList.IndexOf(Index)].GetComponent<RectTransform>();
@@ -98,6 +98,8 @@ public class ContinueGamePanel : BasePanel
                 AtkValue.text = JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].PlayerAtk.ToString();
                 DefValue.text = JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].PlayerDef.ToString();
                 //CurrentTaskID默认为1,0开始
+                // Task 2 shows done only where the branches below say so, never the last save's state.
+                Task2Value.text = "未完成";
                 if(JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].CurrentTaskID == 1 && JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].isFinshTask==true)
                 {
                     Task1Value.text = "完成";
@@ -123,7 +125,7 @@ public class ContinueGamePanel : BasePanel
                 PalyerGameObj = Instantiate(Resources.Load<GameObject>(JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].PlayerResourceName.ToString()));
                 PalyerGameObj.transform.SetParent(FilePlayerPos,false);
                 // Moves the whole model hierarchy to the UI layer, so the layer-masked raycast in
-                // FixedUpdate can hit it.
+                // Update can hit it.
                 SetLayerRecursively(PalyerGameObj,LayerMask.NameToLayer("UI"));
                 //拖拽玩家时旋转
                 //关闭CharacterController(UI中状态),不接受射线检测
@@ -173,7 +175,8 @@ public class ContinueGamePanel : BasePanel
     //存储Json存档ID
     private Button tempButton;
     private int tempUID;
-    void FixedUpdate()
+    // Mouse presses and releases last one frame, so they are read every frame.
+    void Update()
     {
         //玩家转动
         if (Input.GetMouseButtonDown(0) && Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), 1000, 1 << LayerMask.NameToLayer("UI")))
@@ -182,7 +185,7 @@ public class ContinueGamePanel : BasePanel
         }
         if (Input.GetMouseButton(0) && isSel)
         {
-            // Each step turns the model around the vertical axis by the horizontal mouse axis
+            // Each frame turns the model around the vertical axis by the horizontal mouse axis
             // times 20 degrees. For example, an axis reading of 0.5 turns it by 10 degrees.
             FilePlayerPos.rotation *= Quaternion.AngleAxis(Input.GetAxis("Mouse X") * 20, Vector3.up);
         }

@@ -27,12 +27,17 @@ public class CreateGamePanel : BasePanel
         CreateSureButton.onClick.AddListener(()=>
 		{
             //判断UID是否输入正确,弹出提示
-            UIDisCreate = false;
+            // A UID that is not a whole number is refused with the same tips panel as a used one.
+            UIDisCreate = !int.TryParse(InputUID.text, out int UID);
+            if(UIDisCreate)
+            {
+                UIManager.Instance.ShowPanel<TipsPanel>(false);
+            }
             foreach (PlayerInfo playerinfo in JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList)
             {
-                // Duplicates are found by comparing the entered text with each stored UID as a
-                // string. The tips panel opens once for every match.
-                if(InputUID.text == playerinfo.UID.ToString())
+                // Duplicates are found by comparing the entered number with each stored UID, so
+                // "007" finds 7. The tips panel opens once for every match.
+                if(UID == playerinfo.UID)
                 {
                     UIDisCreate = true;
                     UIManager.Instance.ShowPanel<TipsPanel>(false);
@@ -42,8 +47,7 @@ public class CreateGamePanel : BasePanel
             {
                 //保存玩家信息
                 PlayerInfo info = new PlayerInfo();
-                // The UID text is parsed with int.Parse, so empty or non-numeric input throws here
-                // before anything is saved.
+                // The UID text was checked above to be a whole number.
                 info.UID = int.Parse(InputUID.text.ToString());
                 // Makes the new save the current one, for the scenes that load next.
                 JsonPlayerGameDataMgr.IndexJsonUID = info.UID;
@@ -73,7 +77,8 @@ public class CreateGamePanel : BasePanel
         });
     }
 
-    void FixedUpdate()
+    // Mouse presses and releases last one frame, so they are read every frame.
+    void Update()
     {
         if (Input.GetMouseButtonDown(0) && Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), 1000, 1 << LayerMask.NameToLayer("UI")))
         {

@@ -77,7 +77,7 @@ public class DialogPanel : BasePanel
             }
             else if(info.CurrentTaskID == 2 && info.isFinshTask == false)
             {
-                //前往副本并关闭自身
+                //前往任务场景(电击树)并关闭自身
                 //Destroy GameObject,ClearObj
                 Pool.Instance.ClearObj();
                 SceneManager.LoadScene("FirstTaskScene");

@@ -129,8 +129,8 @@ public class EggletMoster : BaseMoster
         {
             CurrentState = MosterState.Stunned;
         }
-        // Wraps back to the first point after the last.
-        if (i >= vector3s.Count)
+        // Wraps back to the first point after the last, or from the -1 stored for an empty list.
+        if (i < 0 || i >= vector3s.Count)
         {
             i = 0;
         }

@@ -28,8 +28,7 @@ public class ExitGamePanel : BasePanel
     }
     public override void ShowMe(bool isFade = true)
     {
-        // Passes the opposite of the requested fade to the base panel.
-        base.ShowMe(!isFade);
+        base.ShowMe(isFade);
         // Showing this panel always goes back to InitGameScene first, unless that scene is already
         // active.
         if(SceneManager.GetActiveScene().name != "InitGameScene")

@@ -130,8 +130,9 @@ public class PhantomMoster : BaseMoster
         {
             CurrentState = MosterState.Stunned;
         }
-        // Wraps the index back to zero after the last point.
-        if (i >= vector3s.Count)
+        // Wraps the index back to zero after the last point, or from the -1 stored for an empty
+        // list.
+        if (i < 0 || i >= vector3s.Count)
         {
             i = 0;
         }

@@ -2,13 +2,12 @@ using UnityEngine;
 /// <summary>
 /// 玩家类
 /// </summary>
-public class PlayerObject : MonoBehaviour
+public class PlayerObject
 {
     public static PlayerObject Instance => instance;
 
     /// <summary>
-    /// This creates a MonoBehaviour with new, outside of any GameObject, so this static instance is
-    /// not attached to a scene object.
+    /// A plain object that holds the player's values, not a component, so it is made with new.
     /// </summary>
     private static PlayerObject instance = new PlayerObject();
     public int maxHp;

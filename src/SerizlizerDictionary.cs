@@ -22,9 +22,14 @@ public class SerizlizerDictionary<TKey, TValue> : Dictionary<TKey, TValue>, IXml
         XmlSerializer keySerializer = new XmlSerializer(typeof(TKey));
         XmlSerializer valueSerializer = new XmlSerializer(typeof(TValue));
 
-        // Steps past the dictionary's start element; an empty self-closing element would not be
-        // followed by an EndElement here.
+        // Steps past the dictionary's start element; an empty self-closing element has no
+        // EndElement, so there is nothing more to read.
+        bool isEmpty = reader.IsEmptyElement;
         reader.Read();//移动到下一节点
+        if (isEmpty)
+        {
+            return;
+        }
         while (reader.NodeType != System.Xml.XmlNodeType.EndElement)//如果读取到尾据则停止
         {
             TKey key = (TKey)keySerializer.Deserialize(reader);//读取key

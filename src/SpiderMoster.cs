@@ -165,7 +165,8 @@ public class SpiderMoster : BaseMoster
             CurrentState = MosterState.Stunned;
         }
         // Wraps the index so the route loops. For example, with 2 points the index runs 0, 1, 0.
-        if (i >= vector3s.Count)
+        // The -1 stored while the list was empty starts again at 0.
+        if (i < 0 || i >= vector3s.Count)
         {
             i = 0;
         }

@@ -24,11 +24,11 @@ public class TestJump : MonoBehaviour
     // Update is called once per frame
     private void Update()
     {
-
+        H_update();
     }
 
     /// <summary>
-    /// This is not called from Update, so it has no effect as written.
+    /// Jumps on Space while grounded, and falls by gravity while in the air; called from Update.
     /// </summary>
     private void H_update()
     {

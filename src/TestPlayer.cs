@@ -80,6 +80,11 @@ public class TestPlayer : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        // A dead player no longer moves, attacks or casts.
+        if (isDie)
+        {
+            return;
+        }
 
         // Removes exactly the +3 Atk and +2 Def granted in FianlSkillEffect, and returns the buff
         // effect to the pool.

@@ -237,7 +237,7 @@ public class XMLGameDataMgr
         operationKeyCodeData = XmlDataMgr.Instance.LoadData(typeof(OperationKeyCodeData), "OperationKeyCodeData") as OperationKeyCodeData;
         string Temp = "";
         // Each call refills keyCodeslist with the bindings now saved; a name that matches
-        // nothing adds no entry.
+        // nothing adds KeyCode.None, so every slot keeps its index.
         keyCodeslist.Clear();
         for (int i = 0; i < operationKeyCodeData.KeyCodeList.Count; i++)
         {
@@ -273,6 +273,10 @@ public class XMLGameDataMgr
                     }
                  
                 }
+            }
+            if (keyCodeslist.Count == i)
+            {
+                keyCodeslist.Add(KeyCode.None);
             }
         }
     }

@@ -9,12 +9,18 @@ using Xunit;
 public class DataTests : GameTest
 {
     [Fact]
-    public void The_key_bindings_load_as_15_KeyCodes_in_slot_order()
+    public void The_key_bindings_load_as_15_KeyCodes_in_slot_order_and_a_name_that_is_no_key_keeps_its_slot()
     {
         XMLGameDataMgr.Instance.LoadKeyCode();
         Assert.Equal(new[] { KeyCode.W, KeyCode.S, KeyCode.A, KeyCode.D, KeyCode.Space, KeyCode.Mouse0, KeyCode.LeftShift, KeyCode.Mouse1,
                 KeyCode.LeftControl, KeyCode.Q, KeyCode.E, KeyCode.R, KeyCode.B, KeyCode.I, KeyCode.Escape },
             XMLGameDataMgr.Instance.keyCodeslist);
+
+        XMLGameDataMgr.Instance.operationKeyCodeData.KeyCodeList[4].KeyName = "space";
+        XMLGameDataMgr.Instance.SaveKeyCode();
+        XMLGameDataMgr.Instance.LoadKeyCode();
+        Assert.Equal((15, KeyCode.None, KeyCode.Mouse0), (XMLGameDataMgr.Instance.keyCodeslist.Count, XMLGameDataMgr.Instance.keyCodeslist[4],
+            XMLGameDataMgr.Instance.keyCodeslist[5]));
     }
 
     // A prefab object named otherwise than the field that wants it leaves the field empty.

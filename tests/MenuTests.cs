@@ -40,6 +40,8 @@ public class MenuTests : GameTest
         Do("click BeginGameButton", "type InputUID 7", "type InputName Bob", "click CreateSureButton");
         Assert.Contains("TipsPanel", Do("look"));
         Do("click TipsSureButton", "type InputUID", "click CreateSureButton");
+        Assert.Contains("TipsPanel", Do("look"));
+        Do("click TipsSureButton");
         string screen = Do("look");
         Assert.DoesNotContain("TipsPanel", screen);
         Assert.Contains("CreateGamePanel", screen);
