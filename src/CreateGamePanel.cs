@@ -47,8 +47,7 @@ public class CreateGamePanel : BasePanel
             {
                 //保存玩家信息
                 PlayerInfo info = new PlayerInfo();
-                // The UID text was checked above to be a whole number.
-                info.UID = int.Parse(InputUID.text.ToString());
+                info.UID = UID;
                 // Makes the new save the current one, for the scenes that load next.
                 JsonPlayerGameDataMgr.IndexJsonUID = info.UID;
                 // An empty name leaves PlayerInfo's default name in place.
@@ -60,7 +59,7 @@ public class CreateGamePanel : BasePanel
                 JsonPlayerGameDataMgr.Instance.SavePlayerData();
                 //保存玩家背包数据
                 BagInfo bagInfo = new BagInfo();
-                bagInfo.UID = int.Parse(InputUID.text.ToString());
+                bagInfo.UID = UID;
                 JsonPlayerGameDataMgr.Instance.bagData.BagDataList.Add(bagInfo);
                 JsonPlayerGameDataMgr.Instance.SaveBagData();
 
