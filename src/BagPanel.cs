@@ -69,7 +69,7 @@ public class BagPanel : BasePanel
                 // one.
                 FindWeapon(obj.transform, WeaponName).gameObject.SetActive(false);
                 tmpTransform.gameObject.SetActive(true);
-                WeaponName = tmpTransform.gameObject.name.ToString();
+                WeaponName = tmpTransform.gameObject.name;
             }
         });
 
@@ -80,7 +80,7 @@ public class BagPanel : BasePanel
             {
                 FindWeapon(obj.transform, WeaponName).gameObject.SetActive(false);
                 tmpTransform.gameObject.SetActive(true);
-                WeaponName = tmpTransform.gameObject.name.ToString();
+                WeaponName = tmpTransform.gameObject.name;
             }
         });
 
@@ -91,7 +91,7 @@ public class BagPanel : BasePanel
             {
                 FindWeapon(obj.transform, WeaponName).gameObject.SetActive(false);
                 tmpTransform.gameObject.SetActive(true);
-                WeaponName = tmpTransform.gameObject.name.ToString();
+                WeaponName = tmpTransform.gameObject.name;
             }
         });
 

@@ -222,7 +222,6 @@ public class BatMoster : BaseMoster
 
         if (collisionGb.tag.CompareTo("Skill1")==0)
         {
-            var a = collisionCollider.GetComponent<Collider>();
             var projectileMover = collisionCollider.GetComponent<ProjectileMover>();
             Wound(projectileMover.SkillDamage);
             // Each Skill1 hit lowers defence by one after the damage is applied, down to a floor
@@ -231,7 +230,6 @@ public class BatMoster : BaseMoster
         }
         else if (collisionGb.tag.CompareTo("Skill2")==0)
         {
-            var a = collisionCollider.GetComponent<Collider>();
             var projectileMover = collisionCollider.GetComponent<ProjectileMover>();
             Wound(projectileMover.SkillDamage);
         }

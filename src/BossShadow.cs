@@ -162,7 +162,6 @@ public class BossShadow : BossMoster
         Collider otherCollider = collision.collider;
         if (other.CompareTag ("Skill1"))
         {
-            Collider collider = otherCollider.GetComponent<Collider> ();
             ProjectileMover skill1 = otherCollider.GetComponent<ProjectileMover> ();
             Wound (skill1.SkillDamage);
             // A Skill1 hit wears defence down by 1, but never below 1.
@@ -170,7 +169,6 @@ public class BossShadow : BossMoster
         }
         else if (other.CompareTag ("Skill2"))
         {
-            Collider collider = otherCollider.GetComponent<Collider> ();
             ProjectileMover skill1 = otherCollider.GetComponent<ProjectileMover> ();
             Wound (skill1.SkillDamage);
         }
@@ -183,7 +181,6 @@ public class BossShadow : BossMoster
         {
             Vector3 OriginToTarget = obj.transform.position - transform.position;
             DistanceToPlayer = OriginToTarget.magnitude;
-            Vector3 origin = transform.rotation * Vector3.forward;
 
             Quaternion dubArtEleOriginRotation = Quaternion.LookRotation (OriginToTarget);
             // The boss turns toward the player faster the farther away it is, because the distance

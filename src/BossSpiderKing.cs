@@ -47,10 +47,10 @@ public class BossSpiderKing : BossMoster
                 case BossState.FollowUp:
                     Move ();
                     break;
-                case (BossState.Atk):
+                case BossState.Atk:
                     BossAtk ();
                     break;
-                case (BossState.ChooseSkill):
+                case BossState.ChooseSkill:
                     Skills ();
                     break;
                 case BossState.WoundAndDie:
@@ -154,7 +154,6 @@ public class BossSpiderKing : BossMoster
         Collider otherCollider = collision.collider;
         if (other.CompareTag ("Skill1"))
         {
-            Collider collider = otherCollider.GetComponent<Collider> ();
             ProjectileMover skill1 = otherCollider.GetComponent<ProjectileMover> ();
             Wound (skill1.SkillDamage);
             // Skill1 hits erode defence by 1 each, but never below 1.
@@ -162,7 +161,6 @@ public class BossSpiderKing : BossMoster
         }
         else if (other.CompareTag ("Skill2"))
         {
-            Collider collider = otherCollider.GetComponent<Collider> ();
             ProjectileMover skill1 = otherCollider.GetComponent<ProjectileMover> ();
             Wound (skill1.SkillDamage);
         }
@@ -176,7 +174,6 @@ public class BossSpiderKing : BossMoster
             Vector3 OriginToTarget = obj.transform.position - transform.position;
             DistanceToPlayer = OriginToTarget.magnitude;
 
-            Vector3 origin = transform.rotation * Vector3.forward;
 
             Quaternion dubArtEleOriginRotation = Quaternion.LookRotation (OriginToTarget);
             // The turn rate scales with distance, so the spider snaps toward a far player and

@@ -182,7 +182,6 @@ public class BumbleMoster : MonoBehaviour
         Collider otherCollider = collision.collider;
         if (other.CompareTag ("Skill1"))
         {
-            Collider collider = otherCollider.GetComponent<Collider> ();
             ProjectileMover skill1 = otherCollider.GetComponent<ProjectileMover> ();
             Wound (skill1.SkillDamage);
             // Each Skill1 hit lowers defence by 1, but never below 1; the lowered value lasts
@@ -191,7 +190,6 @@ public class BumbleMoster : MonoBehaviour
         }
         else if (other.CompareTag ("Skill2"))
         {
-            Collider collider = otherCollider.GetComponent<Collider> ();
             ProjectileMover skill1 = otherCollider.GetComponent<ProjectileMover> ();
             Wound (skill1.SkillDamage);
         }

@@ -21,7 +21,7 @@ public class ChangeOperationKeyPanel : BasePanel
             if (OperationKeyInputField.text != "")
             {
                 // Lowercased to match the stored KeyName values.
-                OperationKeyInputField.text = OperationKeyInputField.text.ToString().ToLower();
+                OperationKeyInputField.text = OperationKeyInputField.text.ToLower();
 
                 for (i = 0; i < XMLGameDataMgr.Instance.operationKeyCodeData.KeyCodeList.Count; i++)
                 {
@@ -31,7 +31,7 @@ public class ChangeOperationKeyPanel : BasePanel
                     {
                         ErrorInputKeyName = XMLGameDataMgr.Instance.operationKeyCodeData.KeyCodeList[SettingGamePanel.ButtonIndex].KeyName;
 
-                        ErrorInputKeyName = ErrorInputKeyName.ToString().ToLower();
+                        ErrorInputKeyName = ErrorInputKeyName.ToLower();
 
                         XMLGameDataMgr.Instance.ReplaceKeyCode(XMLGameDataMgr.Instance.operationKeyCodeData, "OperationKeyCodeData", i, ErrorInputKeyName);
 
@@ -39,7 +39,7 @@ public class ChangeOperationKeyPanel : BasePanel
                     }
                 }
 
-                XMLGameDataMgr.Instance.ReplaceKeyCode(XMLGameDataMgr.Instance.operationKeyCodeData, "OperationKeyCodeData", SettingGamePanel.ButtonIndex, OperationKeyInputField.text.ToString());
+                XMLGameDataMgr.Instance.ReplaceKeyCode(XMLGameDataMgr.Instance.operationKeyCodeData, "OperationKeyCodeData", SettingGamePanel.ButtonIndex, OperationKeyInputField.text);
             }
 
             UIManager.Instance.HidePanel<ChangeOperationKeyPanel>(true);

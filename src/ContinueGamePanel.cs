@@ -122,7 +122,7 @@ public class ContinueGamePanel : BasePanel
                 {
                     Destroy(PalyerGameObj);
                 }
-                PalyerGameObj = Instantiate(Resources.Load<GameObject>(JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].PlayerResourceName.ToString()));
+                PalyerGameObj = Instantiate(Resources.Load<GameObject>(JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].PlayerResourceName));
                 PalyerGameObj.transform.SetParent(FilePlayerPos,false);
                 // Moves the whole model hierarchy to the UI layer, so the layer-masked raycast in
                 // Update can hit it.

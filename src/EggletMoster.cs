@@ -211,7 +211,6 @@ public class EggletMoster : BaseMoster
 
         if (collisionGb.tag.CompareTo("Skill1") == 0)
         {
-            var a = collisionCollider.GetComponent<Collider>();
             var projectileMover = collisionCollider.GetComponent<ProjectileMover>();
             Wound(projectileMover.SkillDamage);
             // Skill1 wears defence down by one per hit, never below 1.
@@ -219,7 +218,6 @@ public class EggletMoster : BaseMoster
         }
         else if (collisionGb.tag.CompareTo("Skill2") == 0)
         {
-            var a = collisionCollider.GetComponent<Collider>();
             var projectileMover = collisionCollider.GetComponent<ProjectileMover>();
             Wound(projectileMover.SkillDamage);
         }

@@ -36,7 +36,7 @@ public class KeyCodeDown : BasePanel
                 {
                     // Input.anyKeyDown is also true for mouse clicks, so only key events are read
                     // here.
-                    Debug.Log(("Detected key code: " + e.keyCode));
+                    Debug.Log("Detected key code: " + e.keyCode);
                     IsFocus = false;
                     text.text = e.keyCode.ToString();
                 }

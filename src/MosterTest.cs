@@ -18,11 +18,8 @@ public class MosterTest : MonoBehaviour
     {
         var collisionGameObject = collision.gameObject;
 
-        Collider collider = collision.collider;
         if (collisionGameObject.CompareTag("Player"))
         {
-            // 取得碰撞体游戏对象的接口
-            Collider col = collider.GetComponent<Collider>();
             // Touching the player only plays the hurt trigger; no damage is applied.
             MosterAnimator.SetTrigger("Hurt");
         }

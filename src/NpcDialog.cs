@@ -16,7 +16,7 @@ public class NpcDialog : MonoBehaviour
     private void Update()
     {
         CheckPlayer();
-        if (DialogObject.activeSelf && Input.GetKeyDown((KeyCode)XMLGameDataMgr.Instance.keyCodeslist[(int)XMLGameDataMgr.Key.AtkODialog]))
+        if (DialogObject.activeSelf && Input.GetKeyDown(XMLGameDataMgr.Instance.keyCodeslist[(int)XMLGameDataMgr.Key.AtkODialog]))
         {
             // Pausing time freezes gameplay while the dialog panel is open. The cursor is shown
             // for the UI.

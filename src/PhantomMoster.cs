@@ -211,7 +211,6 @@ public class PhantomMoster : BaseMoster
 
         if (collisionGb.tag.CompareTo("Skill1")==0)
         {
-            var a = collisionCollider.GetComponent<Collider>();
             var projectileMover = collisionCollider.GetComponent<ProjectileMover>();
             Wound(projectileMover.SkillDamage);
             // Skill1 hits cut defence by one each time, floored at 1.
@@ -219,7 +218,6 @@ public class PhantomMoster : BaseMoster
         }
         else if (collisionGb.tag.CompareTo("Skill2")==0)
         {
-            var a = collisionCollider.GetComponent<Collider>();
             var projectileMover = collisionCollider.GetComponent<ProjectileMover>();
             Wound(projectileMover.SkillDamage);
         }

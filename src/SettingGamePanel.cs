@@ -122,7 +122,7 @@ public class SettingGamePanel : BasePanel
                 {
                     ButtonName = XMLGameDataMgr.Instance.operationKeyCodeData.KeyCodeList[i].KeyName;
                     // Labels are shown upper-case, e.g. a stored "space" displays as "SPACE".
-                    ButtonName = ButtonName.ToString().ToUpper();
+                    ButtonName = ButtonName.ToUpper();
                     item.GetComponentInChildren<Text>().text = ButtonName;
                 }
                 i++;

@@ -55,7 +55,7 @@ public class SpiderMoster : BaseMoster
         InitHp = Hp = mosterinfo.Hp;
         Atk = mosterinfo.Atk;
         NowDef = Def = mosterinfo.Def;
-        Speed = (float)mosterinfo.Speed;
+        Speed = mosterinfo.Speed;
         // isPatrol has to be set before the object is enabled to take effect here. For pooled
         // objects that is only the case from the second activation on.
         if (!this.isPatrol)
@@ -256,8 +256,6 @@ public class SpiderMoster : BaseMoster
         Collider collider = collision.collider;
         if (collisionGameObject.CompareTag("Skill1"))
         {
-            // 取得碰撞体游戏对象的接口
-            Collider col = collider.GetComponent<Collider>();
             ProjectileMover mover = collider.GetComponent<ProjectileMover>();
             Wound(mover.SkillDamage);
             // Skill1 hits also wear NowDef down by 1 per hit, but never below 1. OnEnable restores
@@ -266,8 +264,6 @@ public class SpiderMoster : BaseMoster
         }
         else if (collisionGameObject.CompareTag("Skill2"))
         {
-            // 取得碰撞体游戏对象的接口
-            Collider col = collider.GetComponent<Collider>();
             ProjectileMover mover = collider.GetComponent<ProjectileMover>();
             Wound(mover.SkillDamage);
         }

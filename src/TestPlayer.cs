@@ -421,7 +421,7 @@ public class TestPlayer : MonoBehaviour
     {
         // Instantiated each time instead of taken from Pool.
         GameObject effectPrefab = Resources.Load<GameObject>("Effects/Skill1Effect");
-        effectPrefab = Instantiate(effectPrefab) as GameObject;
+        effectPrefab = Instantiate(effectPrefab);
         effectPrefab.transform.rotation = Quaternion.AngleAxis(0, Vector3.forward);
         effectPrefab.transform.position = this.transform.position + transform.forward * 2.2f + transform.up * 1;
     }
@@ -430,7 +430,7 @@ public class TestPlayer : MonoBehaviour
     public void Skill1EffectSecond()
     {
         GameObject effect2Prefab = Resources.Load<GameObject>("Effects/Skill1Effect");
-        effect2Prefab = Instantiate(effect2Prefab) as GameObject;
+        effect2Prefab = Instantiate(effect2Prefab);
         effect2Prefab.transform.rotation = Quaternion.AngleAxis(-60, Vector3.forward);
         effect2Prefab.transform.position = this.transform.position + transform.forward * 2.2f + transform.up * 1;
     }
@@ -438,7 +438,7 @@ public class TestPlayer : MonoBehaviour
     public void Skill2Effect()
     {
         GameObject effectPrefab = Resources.Load<GameObject>("Effects/Skill2Effect");
-        effectPrefab = Instantiate(effectPrefab) as GameObject;
+        effectPrefab = Instantiate(effectPrefab);
         effectPrefab.transform.rotation = Quaternion.AngleAxis(0, Vector3.forward);
         effectPrefab.transform.position = this.transform.position + transform.forward * 2.5f + transform.up * 1.3f;
     }

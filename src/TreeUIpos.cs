@@ -20,7 +20,7 @@ public class TreeUIpos : MonoBehaviour
         CheckPlayer();
         // The first press while the prompt is visible grows the tree and starts the delayed
         // victory panel; later presses do nothing.
-        if (Pos.activeSelf && Tree == null && Input.GetKeyDown((KeyCode)XMLGameDataMgr.Instance.keyCodeslist[(int)XMLGameDataMgr.Key.AtkODialog]))
+        if (Pos.activeSelf && Tree == null && Input.GetKeyDown(XMLGameDataMgr.Instance.keyCodeslist[(int)XMLGameDataMgr.Key.AtkODialog]))
         {
             Tree = Pool.Instance.GetObj("Prefabs/Trees/Tree2");
             Tree.transform.position = new Vector3(5.73f, 0.8f, 80.58f); 

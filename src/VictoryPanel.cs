@@ -38,8 +38,7 @@ public class VictoryPanel : BasePanel {
                 {
                    // Only the bag whose UID matches the current player is changed, and the loop
                    // stops after it.
-                   int IndexInt= JsonPlayerGameDataMgr.Instance.bagData.BagDataList.IndexOf(bag);
-                    JsonPlayerGameDataMgr.Instance.bagData.BagDataList[IndexInt].Sword6_L_State = true;
+                    bag.Sword6_L_State = true;
                     JsonPlayerGameDataMgr.Instance.SaveBagData();
                     break;
                 }
@@ -61,8 +60,7 @@ public class VictoryPanel : BasePanel {
                 {
                     if (bag.UID == JsonPlayerGameDataMgr.IndexJsonUID)
                     {
-                        int IndexInt = JsonPlayerGameDataMgr.Instance.bagData.BagDataList.IndexOf(bag);
-                        JsonPlayerGameDataMgr.Instance.bagData.BagDataList[IndexInt].Sword7_L_State = true;
+                        bag.Sword7_L_State = true;
                         JsonPlayerGameDataMgr.Instance.SaveBagData();
                         break;
                     }

@@ -76,12 +76,12 @@ public class XMLGameDataMgr
             audioMusicBackSource = MusicBackObject.AddComponent<AudioSource>();
             // ResourcesName is a path under a Resources folder; a missing asset yields a null
             // clip.
-            AudioClip audioClip = Resources.Load<AudioClip>((musicBackData.MusicBackDataList[MusicIndex].ResourcesName).ToString());
+            AudioClip audioClip = Resources.Load<AudioClip>(musicBackData.MusicBackDataList[MusicIndex].ResourcesName);
             audioMusicBackSource.clip = audioClip;
         }
         else
         {
-            AudioClip audioClip = Resources.Load<AudioClip>((musicBackData.MusicBackDataList[MusicIndex].ResourcesName).ToString());
+            AudioClip audioClip = Resources.Load<AudioClip>(musicBackData.MusicBackDataList[MusicIndex].ResourcesName);
             audioMusicBackSource.clip = audioClip;
         }
         audioMusicBackSource.volume = musicBackData.MusicBackDataList[MusicIndex].volume;
@@ -111,7 +111,7 @@ public class XMLGameDataMgr
         {
             return;
         }
-        AudioClip audioClip = Resources.Load<AudioClip>((musicBackData.MusicBackDataList[MusicIndex].ResourcesName).ToString());
+        AudioClip audioClip = Resources.Load<AudioClip>(musicBackData.MusicBackDataList[MusicIndex].ResourcesName);
         audioMusicBackSource.clip = audioClip;
         audioMusicBackSource.volume = musicBackData.MusicBackDataList[MusicIndex].volume;
         audioMusicBackSource.mute = !(musicBackData.MusicBackDataList[MusicIndex].isPlay);
@@ -164,12 +164,12 @@ public class XMLGameDataMgr
             MusicSoundObject = new GameObject("MusicSoundObject");
             MusicSoundObject.transform.position = Vector3.zero;
             audioMusicSoundSource = MusicSoundObject.AddComponent<AudioSource>();
-            AudioClip audioClip = Resources.Load<AudioClip>((musicSoundData.MusicSoundDataList[MusicSoundIndex].ResourcesName).ToString());
+            AudioClip audioClip = Resources.Load<AudioClip>(musicSoundData.MusicSoundDataList[MusicSoundIndex].ResourcesName);
             audioMusicSoundSource.clip = audioClip;
         }
         else
         {
-            AudioClip audioClip = Resources.Load<AudioClip>((musicSoundData.MusicSoundDataList[MusicSoundIndex].ResourcesName).ToString());
+            AudioClip audioClip = Resources.Load<AudioClip>(musicSoundData.MusicSoundDataList[MusicSoundIndex].ResourcesName);
             audioMusicSoundSource.clip = audioClip;
         }
         audioMusicSoundSource.volume = musicSoundData.MusicSoundDataList[MusicSoundIndex].volume;
