@@ -39,7 +39,7 @@ public class BatMoster : BaseMoster
     {
         isDie = false;
         Init();
-        mosterinfo = mosterData.MosterDataList[0];
+        mosterinfo = mosterData.MosterDataList[(int)MosterName.Bat];
         // InitHp keeps the full value, since Hp falls as damage lands.
         InitHp = Hp = mosterinfo.Hp;
         Atk = mosterinfo.Atk;

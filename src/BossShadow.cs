@@ -22,7 +22,7 @@ public class BossShadow : BossMoster
         Init ();
         // Entry 4 of the monster table holds this boss's stats; the stats are reset on every
         // enable.
-        mosterinfo = mosterData.MosterDataList[4];
+        mosterinfo = mosterData.MosterDataList[(int)MosterName.Boss];
         Hp = InitHp = mosterinfo.Hp;
         Atk = mosterinfo.Atk;
         NowDef = Def = mosterinfo.Def;

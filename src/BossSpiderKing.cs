@@ -20,7 +20,7 @@ public class BossSpiderKing : BossMoster
         isDie = false;
         Init ();
         // Entry 5 of the monster table holds this boss's stats.
-        mosterinfo = mosterData.MosterDataList[5];
+        mosterinfo = mosterData.MosterDataList[(int)MosterName.BossSpider];
         Hp = InitHp = mosterinfo.Hp;
         Atk = mosterinfo.Atk;
         NowDef = Def = mosterinfo.Def;

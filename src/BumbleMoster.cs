@@ -43,7 +43,7 @@ public class BumbleMoster : MonoBehaviour
         isDie = false;
         // Entry 6 of the monster table holds this monster's stats; the list must have at least 7
         // entries.
-        mosterinfo = mosterData.MosterDataList[6];
+        mosterinfo = mosterData.MosterDataList[(int)MosterName.Bumble];
 
         InitHp = Hp = mosterinfo.Hp;
         Atk = mosterinfo.Atk;

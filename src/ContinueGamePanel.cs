@@ -100,11 +100,11 @@ public class ContinueGamePanel : BasePanel
                 //CurrentTaskID默认为1,0开始
                 // Task 2 shows done only where the branches below say so, never the last save's state.
                 Task2Value.text = "未完成";
-                if(JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].CurrentTaskID == 1 && JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].isFinshTask==true)
+                if(JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].CurrentTaskID == (int)TaskName.CleanTree && JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].isFinshTask==true)
                 {
                     Task1Value.text = "完成";
                 }
-                else if(JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].CurrentTaskID > 1 )
+                else if(JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].CurrentTaskID > (int)TaskName.CleanTree )
                 {
                     Task1Value.text = "完成";
                     if(JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].isFinshTask==true)

@@ -65,7 +65,7 @@ public class DialogPanel : BasePanel
                 //数据同步保存,场景间保存
                 JsonPlayerGameDataMgr.Instance.SavePlayerData();
             }
-            if(info.CurrentTaskID == 1 && info.isFinshTask == false)
+            if(info.CurrentTaskID == (int)TaskName.CleanTree && info.isFinshTask == false)
             {
                 //前往任务场景并关闭自身
                 //Destroy GameObject,ClearObj
@@ -75,7 +75,7 @@ public class DialogPanel : BasePanel
                 Time.timeScale = 1;
                 Cursor.visible = false;
             }
-            else if(info.CurrentTaskID == 2 && info.isFinshTask == false)
+            else if(info.CurrentTaskID == (int)TaskName.ActiveTree && info.isFinshTask == false)
             {
                 //前往任务场景(电击树)并关闭自身
                 //Destroy GameObject,ClearObj

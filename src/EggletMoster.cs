@@ -37,7 +37,7 @@ public class EggletMoster : BaseMoster
     {
         isDie = false;
         Init();
-        mosterinfo = mosterData.MosterDataList[1];
+        mosterinfo = mosterData.MosterDataList[(int)MosterName.Egglet];
         InitHp = Hp = mosterinfo.Hp;
         Atk = mosterinfo.Atk;
         // NowDef restarts at Def because Skill1 hits wear it down during a life.

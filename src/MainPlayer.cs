@@ -39,7 +39,7 @@ public class MainPlayer : MonoBehaviour
         testPlayer.PlayerName = Info.PlayerName;
 
         //修改场景
-        if (Info.CurrentTaskID >= 2 && Info.isFinshTask)
+        if (Info.CurrentTaskID >= (int)TaskName.ActiveTree && Info.isFinshTask)
         {
             RenderSettings.skybox = newSkyBox;
             RenderSettings.ambientLight = new Color32(163, 181, 181, 255);

@@ -15,7 +15,7 @@ public class MainUI : MonoBehaviour
         UIManager.Instance.ShowPanel<PlayerMainPanel>(false);
         PlayerInfo Info = JsonPlayerGameDataMgr.Instance.GetNowPlayer(JsonPlayerGameDataMgr.IndexJsonUID);
         //开始界面和2P界面bgm
-        if (Info.CurrentTaskID >= 2 && Info.isFinshTask==true)
+        if (Info.CurrentTaskID >= (int)TaskName.ActiveTree && Info.isFinshTask==true)
         {
             if(SceneManager.GetActiveScene().name== "ReceiveTask")
             {
@@ -32,7 +32,7 @@ public class MainUI : MonoBehaviour
             }
         }
         //FirstTaskScene场景bgm
-        if(Info.CurrentTaskID == 1 && Info.isFinshTask == false )
+        if(Info.CurrentTaskID == (int)TaskName.CleanTree && Info.isFinshTask == false )
         {
             if(SceneManager.GetActiveScene().name=="FirstTaskScene")
             {
@@ -40,7 +40,7 @@ public class MainUI : MonoBehaviour
                 XMLGameDataMgr.Instance.loadMusicBackData();
             }
         }
-        else if (Info.CurrentTaskID == 2 && Info.isFinshTask == false)
+        else if (Info.CurrentTaskID == (int)TaskName.ActiveTree && Info.isFinshTask == false)
         {
             if (SceneManager.GetActiveScene().name == "FirstTaskScene")
             {

@@ -38,7 +38,7 @@ public class PhantomMoster : BaseMoster
     {
         isDie = false;
         Init();
-        mosterinfo = mosterData.MosterDataList[3];
+        mosterinfo = mosterData.MosterDataList[(int)MosterName.Phantom];
         InitHp = Hp = mosterinfo.Hp;
         Atk = mosterinfo.Atk;
         // NowDef is reset because Skill1 hits lower it during a life.

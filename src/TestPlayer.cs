@@ -251,7 +251,7 @@ public class TestPlayer : MonoBehaviour
     public void Atk_Update()
     {
         //左键普通攻击
-        if (Input.GetKeyDown(XMLGameDataMgr.Instance.keyCodeslist[5]))
+        if (Input.GetKeyDown(XMLGameDataMgr.Instance.keyCodeslist[(int)XMLGameDataMgr.Key.AtkODialog]))
         {
             PlayerAnimator.SetTrigger("Atk");
         }

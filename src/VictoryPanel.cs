@@ -19,7 +19,7 @@ public class VictoryPanel : BasePanel {
         Time.timeScale = 0;
        
         ///刷新物品
-        if (Info.CurrentTaskID == 2 && Info.isFinshTask == false)
+        if (Info.CurrentTaskID == (int)TaskName.ActiveTree && Info.isFinshTask == false)
         {
             InfoText.text = "完成:";
             InfoValue.text = "任务2";
@@ -27,7 +27,7 @@ public class VictoryPanel : BasePanel {
         }
         // Task 1's reward is granted each time this panel opens before the task is confirmed,
         // since isFinshTask is set only on confirm.
-        if (Info.CurrentTaskID == 1 && Info.isFinshTask == false)
+        if (Info.CurrentTaskID == (int)TaskName.CleanTree && Info.isFinshTask == false)
         {
             InfoText.text = "获得武器:";
             InfoValue.text = "Sword6_L";
@@ -82,12 +82,12 @@ public class VictoryPanel : BasePanel {
             Cursor.visible = false;
             Time.timeScale = 1;
             // Finishing is saved only here, so closing without confirming leaves the task open.
-            if (Info.CurrentTaskID == 1&&Info.isFinshTask == false)
+            if (Info.CurrentTaskID == (int)TaskName.CleanTree&&Info.isFinshTask == false)
             {
                 Info.isFinshTask = true;
                 JsonPlayerGameDataMgr.Instance.SavePlayerData();
             }
-            else if (Info.CurrentTaskID == 2 && Info.isFinshTask == false)
+            else if (Info.CurrentTaskID == (int)TaskName.ActiveTree && Info.isFinshTask == false)
             {
                 Info.isFinshTask = true;
                 JsonPlayerGameDataMgr.Instance.SavePlayerData();
