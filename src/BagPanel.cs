@@ -109,21 +109,21 @@ public class BagPanel : BasePanel
     /// <summary>
     /// 从父节点开始依次查找，递归遍历子节点，找到返回
     /// </summary>
-    /// <param name="Child"></param>
+    /// <param name="Parent"></param>
     /// <param name="name"></param>
     /// <returns></returns>
-    public Transform FindWeapon(Transform Child, string name)
+    public Transform FindWeapon(Transform Parent, string name)
     {
         // Direct children are checked first, then each subtree depth-first. The first match wins,
         // and the result is null if none matches.
-        Transform tf = Child.Find(name);
+        Transform tf = Parent.Find(name);
         if (tf != null)
         {
             return tf;
         }
-        for (int i = 0; i < Child.childCount; i++)
+        for (int i = 0; i < Parent.childCount; i++)
         {
-            Transform ChildWeapon = FindWeapon(Child.GetChild(i), name);
+            Transform ChildWeapon = FindWeapon(Parent.GetChild(i), name);
             if (ChildWeapon != null)
             {
                 return ChildWeapon;

@@ -46,7 +46,7 @@ public class BaseMoster : MonoBehaviour
     {
 
     }
-    public virtual void Back (Vector3 InitPosition, Quaternion InitRotaion)
+    public virtual void Back (Vector3 InitPosition, Quaternion InitRotation)
     {
 
     }

@@ -146,11 +146,11 @@ public class BatMoster : BaseMoster
         if (tempdistance.magnitude > Distance)
         {
             Vector3 MosterForward = vector3s[i] - gameObject.transform.position;
-            Vector3 v3_0 = transform.rotation * Vector3.forward;
+            Vector3 MosterFacing = transform.rotation * Vector3.forward;
 
             // Acos yields radians; times Rad2Deg gives degrees, so 0.5 means half a degree of
             // tolerance before walking.
-            if (Mathf.Acos(Vector3.Dot(MosterForward.normalized, v3_0.normalized)) * Mathf.Rad2Deg >0.5f)
+            if (Mathf.Acos(Vector3.Dot(MosterForward.normalized, MosterFacing.normalized)) * Mathf.Rad2Deg >0.5f)
             {
                 Quaternion MosterTargetRotation = Quaternion.LookRotation(vector3s[i] - gameObject.transform.position);
                 transform.rotation = turnAngleAnimator(transform.rotation, MosterTargetRotation, MosterTurnRotationSpeed);
@@ -195,9 +195,9 @@ public class BatMoster : BaseMoster
     }
 
 
-    public override void Back(Vector3 InitPosition,Quaternion InitRotaion)
+    public override void Back(Vector3 InitPosition,Quaternion InitRotation)
     {
-        base.Back(InitPosition, InitRotaion);
+        base.Back(InitPosition, InitRotation);
         
         // This angle stays in radians, so 0.05 is about 2.9 degrees before the bat walks home; it
         // keeps turning every frame either way.
@@ -252,10 +252,10 @@ public class BatMoster : BaseMoster
                 // Only the first collider found is considered.
                 Vector3 tempCharacterDis = scanCollider[0].transform.position - this.transform.position;
                 float tempDis = tempCharacterDis.magnitude;
-                Vector3 v3_0 = transform.rotation * Vector3.forward;
+                Vector3 MosterFacing = transform.rotation * Vector3.forward;
                 // Sight cone: the player is seen within 40 degrees either side of forward, any
                 // distance inside the box.
-                if (Mathf.Acos(Vector3.Dot(tempCharacterDis.normalized, v3_0.normalized)) * Mathf.Rad2Deg <= 40)
+                if (Mathf.Acos(Vector3.Dot(tempCharacterDis.normalized, MosterFacing.normalized)) * Mathf.Rad2Deg <= 40)
                 {
                     Quaternion MosterTargetRotation = Quaternion.LookRotation(tempCharacterDis);
                     transform.rotation = turnAngleAnimator(transform.rotation, MosterTargetRotation, MosterTurnRotationSpeed);
@@ -323,12 +323,12 @@ public class BatMoster : BaseMoster
     /// The speed parameter is ignored; the turn rate comes from MosterTurnRotationSpeed. Slerp by
     /// deltaTime*2*SpeedScale eases toward the target, e.g. 0.033 per frame at 60 fps.
     /// </summary>
-    public Quaternion turnAngleAnimator(Quaternion FormRotation, Quaternion TargetRotation, float TurnRoationSpeed, int SpeedScale = 1)
+    public Quaternion turnAngleAnimator(Quaternion FromRotation, Quaternion TargetRotation, float TurnRotationSpeed, int SpeedScale = 1)
     {
         // Sets the fly blend so turning on the spot still plays the moving animation.
         MosterAnimator.SetFloat("FlyForward", 0.2f);
-        FormRotation = Quaternion.Slerp(FormRotation, TargetRotation, Time.deltaTime * MosterTurnRotationSpeed*SpeedScale);
-        return FormRotation;
+        FromRotation = Quaternion.Slerp(FromRotation, TargetRotation, Time.deltaTime * MosterTurnRotationSpeed*SpeedScale);
+        return FromRotation;
     }
 
     public void AddVector3(Vector3 position)

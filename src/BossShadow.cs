@@ -95,11 +95,11 @@ public class BossShadow : BossMoster
     public override void Skills ()
     {
         base.Skills ();
-        Collider[] collider3s = Physics.OverlapBox (transform.position, new Vector3 (3.5f, 2.5f, 3.5f), Quaternion.identity, 1 << LayerMask.NameToLayer ("Player"));
+        Collider[] colliders = Physics.OverlapBox (transform.position, new Vector3 (3.5f, 2.5f, 3.5f), Quaternion.identity, 1 << LayerMask.NameToLayer ("Player"));
         // Starts at 100 so that with no player in range ProjectileAtk is chosen; with a player,
         // lower Phy makes CallSpell more likely.
         int Rate = 100;
-        foreach (var item in collider3s)
+        foreach (var item in colliders)
         {
             TestPlayer testPlayer = item.GetComponent<TestPlayer> ();
             Rate = Random.Range (0, testPlayer.Phy);
@@ -162,15 +162,15 @@ public class BossShadow : BossMoster
         Collider otherCollider = collision.collider;
         if (other.CompareTag ("Skill1"))
         {
-            ProjectileMover skill1 = otherCollider.GetComponent<ProjectileMover> ();
-            Wound (skill1.SkillDamage);
+            ProjectileMover projectileMover = otherCollider.GetComponent<ProjectileMover> ();
+            Wound (projectileMover.SkillDamage);
             // A Skill1 hit wears defence down by 1, but never below 1.
             NowDef = (NowDef - 1) > 0 ? NowDef - 1 : NowDef;
         }
         else if (other.CompareTag ("Skill2"))
         {
-            ProjectileMover skill1 = otherCollider.GetComponent<ProjectileMover> ();
-            Wound (skill1.SkillDamage);
+            ProjectileMover projectileMover = otherCollider.GetComponent<ProjectileMover> ();
+            Wound (projectileMover.SkillDamage);
         }
     }
     public override void ChangeState ()
@@ -182,10 +182,10 @@ public class BossShadow : BossMoster
             Vector3 OriginToTarget = obj.transform.position - transform.position;
             DistanceToPlayer = OriginToTarget.magnitude;
 
-            Quaternion dubArtEleOriginRotation = Quaternion.LookRotation (OriginToTarget);
+            Quaternion MosterTargetRotation = Quaternion.LookRotation (OriginToTarget);
             // The boss turns toward the player faster the farther away it is, because the distance
             // is passed as the slerp scale.
-            transform.rotation = turnAngleAnimator (transform.rotation, dubArtEleOriginRotation, MosterTurnRotationSpeed, DistanceToPlayer);
+            transform.rotation = turnAngleAnimator (transform.rotation, MosterTargetRotation, MosterTurnRotationSpeed, DistanceToPlayer);
 
             if (DistanceToPlayer < 3)
             {
@@ -206,20 +206,20 @@ public class BossShadow : BossMoster
         }
     }
     /// <summary>
-    /// The TurnRoationSpeed argument is ignored; the field MosterTurnRotationSpeed sets the turn
+    /// The TurnRotationSpeed argument is ignored; the field MosterTurnRotationSpeed sets the turn
     /// rate instead.
     /// </summary>
-    public Quaternion turnAngleAnimator (Quaternion FormRotation, Quaternion TargetRotation, float TurnRoationSpeed, float SpeedScale = 1f)
+    public Quaternion turnAngleAnimator (Quaternion FromRotation, Quaternion TargetRotation, float TurnRotationSpeed, float SpeedScale = 1f)
     {
         MosterAnimator.SetFloat ("MoveSpeed", DistanceToPlayer / 15);
-        FormRotation = Quaternion.Slerp (FormRotation, TargetRotation, Time.deltaTime * MosterTurnRotationSpeed * SpeedScale);
-        return FormRotation;
+        FromRotation = Quaternion.Slerp (FromRotation, TargetRotation, Time.deltaTime * MosterTurnRotationSpeed * SpeedScale);
+        return FromRotation;
     }
     public void BossShadowEvent ()
     {
         // Called from the melee animation; it checks a 0.6 radius sphere 2.2 forward and 1.8 up.
-        Collider[] collider3s = Physics.OverlapSphere (transform.position + transform.forward * 2.2f + transform.up * 1.8f, 0.6f, 1 << LayerMask.NameToLayer ("Player"));
-        foreach (var item in collider3s)
+        Collider[] colliders = Physics.OverlapSphere (transform.position + transform.forward * 2.2f + transform.up * 1.8f, 0.6f, 1 << LayerMask.NameToLayer ("Player"));
+        foreach (var item in colliders)
         {
             print (item.gameObject.name + "被BossShadow打到啦");
             item.GetComponent<TestPlayer> ().Wound (Atk);
@@ -229,33 +229,33 @@ public class BossShadow : BossMoster
     {
         // A capsule from 1.6 to 6 units ahead hits players in a line; each hit spawns the pooled
         // effect and deals Atk+5.
-        Collider[] collider3s = Physics.OverlapCapsule (transform.position + transform.forward * 1.6f + transform.up * 1.3f,
+        Collider[] colliders = Physics.OverlapCapsule (transform.position + transform.forward * 1.6f + transform.up * 1.3f,
         transform.position + transform.forward * 6 + transform.up * 1.3f, 0.6f, 1 << LayerMask.NameToLayer ("Player"));
-        foreach (var item in collider3s)
+        foreach (var item in colliders)
         {
             print (item.gameObject.name + "被BossShadow技能1打到啦");
-            GameObject gameObject = Pool.Instance.GetObj ("Effects/BossSkill1RedShadow");
-            gameObject.transform.rotation = transform.rotation;
-            gameObject.transform.position = this.gameObject.transform.position + transform.forward * 1.6f + transform.up * 1.3f;
+            GameObject effect = Pool.Instance.GetObj ("Effects/BossSkill1RedShadow");
+            effect.transform.rotation = transform.rotation;
+            effect.transform.position = this.gameObject.transform.position + transform.forward * 1.6f + transform.up * 1.3f;
             item.GetComponent<TestPlayer> ().Wound (Atk + 5);
             // Effects use the 0.3 second default delay.
-            StartCoroutine (BossEnterPool ("Effects/BossSkill1RedShadow", gameObject));
+            StartCoroutine (BossEnterPool ("Effects/BossSkill1RedShadow", effect));
         }
     }
     public void BossShadowSkill2Event ()
     {
-        Collider[] collider3s = Physics.OverlapBox (transform.position, new Vector3 (4f, 0.5f, 5), Quaternion.identity,
+        Collider[] colliders = Physics.OverlapBox (transform.position, new Vector3 (4f, 0.5f, 5), Quaternion.identity,
             1 << LayerMask.NameToLayer ("Player"));
-        foreach (var item in collider3s)
+        foreach (var item in colliders)
         {
             print (item.gameObject.name + "被BossShadow技能2打到啦");
-            GameObject gameObject = Pool.Instance.GetObj ("Effects/BossSkill2SmokeShadow");
-            gameObject.transform.position = this.gameObject.transform.position;
+            GameObject effect = Pool.Instance.GetObj ("Effects/BossSkill2SmokeShadow");
+            effect.transform.position = this.gameObject.transform.position;
             TestPlayer testPlayer = item.GetComponent<TestPlayer> ();
             // Smoke drains 25 Phy, which makes CallSpell more likely in later skill rolls.
             testPlayer.Phy -= 25;
             item.GetComponent<TestPlayer> ().Wound (Atk + 2);
-            StartCoroutine (BossEnterPool ("Effects/BossSkill2SmokeShadow", gameObject));
+            StartCoroutine (BossEnterPool ("Effects/BossSkill2SmokeShadow", effect));
         }
     }
 }

@@ -89,10 +89,10 @@ public class BossSpiderKing : BossMoster
     public override void Skills ()
     {
         base.Skills ();
-        Collider[] collider3s = Physics.OverlapBox (transform.position, new Vector3 (3.5f, 2.5f, 3.5f), Quaternion.identity, 1 << LayerMask.NameToLayer ("Player"));
+        Collider[] colliders = Physics.OverlapBox (transform.position, new Vector3 (3.5f, 2.5f, 3.5f), Quaternion.identity, 1 << LayerMask.NameToLayer ("Player"));
         // With no player in the box, Rate stays 100 and the projectile attack is chosen.
         int Rate = 100;
-        foreach (var item in collider3s)
+        foreach (var item in colliders)
         {
             TestPlayer testPlayer = item.GetComponent<TestPlayer> ();
             Rate = Random.Range (0, testPlayer.Phy);
@@ -154,15 +154,15 @@ public class BossSpiderKing : BossMoster
         Collider otherCollider = collision.collider;
         if (other.CompareTag ("Skill1"))
         {
-            ProjectileMover skill1 = otherCollider.GetComponent<ProjectileMover> ();
-            Wound (skill1.SkillDamage);
+            ProjectileMover projectileMover = otherCollider.GetComponent<ProjectileMover> ();
+            Wound (projectileMover.SkillDamage);
             // Skill1 hits erode defence by 1 each, but never below 1.
             NowDef = (NowDef - 1) > 0 ? NowDef - 1 : NowDef;
         }
         else if (other.CompareTag ("Skill2"))
         {
-            ProjectileMover skill1 = otherCollider.GetComponent<ProjectileMover> ();
-            Wound (skill1.SkillDamage);
+            ProjectileMover projectileMover = otherCollider.GetComponent<ProjectileMover> ();
+            Wound (projectileMover.SkillDamage);
         }
     }
     public override void ChangeState ()
@@ -175,10 +175,10 @@ public class BossSpiderKing : BossMoster
             DistanceToPlayer = OriginToTarget.magnitude;
 
 
-            Quaternion dubArtEleOriginRotation = Quaternion.LookRotation (OriginToTarget);
+            Quaternion MosterTargetRotation = Quaternion.LookRotation (OriginToTarget);
             // The turn rate scales with distance, so the spider snaps toward a far player and
             // turns gently near one.
-            transform.rotation = turnAngleAnimator (transform.rotation, dubArtEleOriginRotation, MosterTurnRotationSpeed, DistanceToPlayer);
+            transform.rotation = turnAngleAnimator (transform.rotation, MosterTargetRotation, MosterTurnRotationSpeed, DistanceToPlayer);
 
             // Melee or skill starts only inside 2.7 units; outside that it chases.
             if (DistanceToPlayer < 2.7f)
@@ -200,20 +200,20 @@ public class BossSpiderKing : BossMoster
     }
 
     /// <summary>
-    /// The TurnRoationSpeed parameter is unused; the field MosterTurnRotationSpeed is used instead.
+    /// The TurnRotationSpeed parameter is unused; the field MosterTurnRotationSpeed is used instead.
     /// </summary>
-    public Quaternion turnAngleAnimator (Quaternion FormRotation, Quaternion TargetRotation, float TurnRoationSpeed, float SpeedScale = 1f)
+    public Quaternion turnAngleAnimator (Quaternion FromRotation, Quaternion TargetRotation, float TurnRotationSpeed, float SpeedScale = 1f)
     {
         MosterAnimator.SetFloat ("MoveSpeed", DistanceToPlayer / 15);
-        FormRotation = Quaternion.Slerp (FormRotation, TargetRotation, Time.deltaTime * MosterTurnRotationSpeed * SpeedScale);
-        return FormRotation;
+        FromRotation = Quaternion.Slerp (FromRotation, TargetRotation, Time.deltaTime * MosterTurnRotationSpeed * SpeedScale);
+        return FromRotation;
 
     }
 
     public void BossSpiderKingEvent ()
     {
-        Collider[] collider3s = Physics.OverlapSphere (transform.position + transform.forward * 2.2f + transform.up * 0.3f, 0.5f, 1 << LayerMask.NameToLayer ("Player"));
-        foreach (var item in collider3s)
+        Collider[] colliders = Physics.OverlapSphere (transform.position + transform.forward * 2.2f + transform.up * 0.3f, 0.5f, 1 << LayerMask.NameToLayer ("Player"));
+        foreach (var item in colliders)
         {
             print (item.gameObject.name + "被BossSpiderKing打到啦");
             item.GetComponent<TestPlayer> ().Wound (Atk);
@@ -223,16 +223,16 @@ public class BossSpiderKing : BossMoster
     {
 
         // A line hit from 2 to 6.5 units ahead at foot height (0.5 up) deals Atk+5.
-        Collider[] collider3s = Physics.OverlapCapsule (transform.position + transform.forward * 2f + transform.up * 0.5f,
+        Collider[] colliders = Physics.OverlapCapsule (transform.position + transform.forward * 2f + transform.up * 0.5f,
          transform.position + transform.forward * 6.5f + transform.up * 0.5f, 0.6f, 1 << LayerMask.NameToLayer ("Player"));
-        foreach (var item in collider3s)
+        foreach (var item in colliders)
         {
             print (item.gameObject.name + "被BossShadow技能1打到啦");
-            GameObject gameObject = Pool.Instance.GetObj ("Effects/BossSpiderKingSkill1Blue");
-            gameObject.transform.rotation = transform.rotation;
-            gameObject.transform.position = this.gameObject.transform.position + transform.forward * 2f + transform.up * 0.5f;
+            GameObject effect = Pool.Instance.GetObj ("Effects/BossSpiderKingSkill1Blue");
+            effect.transform.rotation = transform.rotation;
+            effect.transform.position = this.gameObject.transform.position + transform.forward * 2f + transform.up * 0.5f;
             item.GetComponent<TestPlayer> ().Wound (Atk + 5);
-            StartCoroutine (BossEnterPool ("Effects/BossSpiderKingSkill1Blue", gameObject));
+            StartCoroutine (BossEnterPool ("Effects/BossSpiderKingSkill1Blue", effect));
         }
     }
 
@@ -240,19 +240,19 @@ public class BossSpiderKing : BossMoster
     {
         // The box is centred 4 units ahead with half extents 4 by 0.5 by 4 and is not rotated with
         // the boss.
-        Collider[] collider3s = Physics.OverlapBox (transform.position + transform.forward * 4, new Vector3 (4f, 0.5f, 4), Quaternion.identity,
+        Collider[] colliders = Physics.OverlapBox (transform.position + transform.forward * 4, new Vector3 (4f, 0.5f, 4), Quaternion.identity,
 1 << LayerMask.NameToLayer ("Player"));
-        foreach (var item in collider3s)
+        foreach (var item in colliders)
         {
             print (item.gameObject.name + "被BossShadow技能2打到啦");
-            GameObject gameObject = Pool.Instance.GetObj ("Effects/BossSpiderKingSkill2");
-            gameObject.transform.position = this.gameObject.transform.position + transform.forward * 4;
+            GameObject effect = Pool.Instance.GetObj ("Effects/BossSpiderKingSkill2");
+            effect.transform.position = this.gameObject.transform.position + transform.forward * 4;
             TestPlayer testPlayer = item.GetComponent<TestPlayer> ();
             // Drains 15 Phy, less than the 25 BossShadow's smoke drains.
             testPlayer.Phy -= 15;
             item.GetComponent<TestPlayer> ().Wound (Atk + 2);
             // The effect stays 2 seconds before returning to the pool.
-            StartCoroutine (BossEnterPool ("Effects/BossSpiderKingSkill2", gameObject, 2f));
+            StartCoroutine (BossEnterPool ("Effects/BossSpiderKingSkill2", effect, 2f));
         }
     }
 }

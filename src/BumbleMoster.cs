@@ -182,16 +182,16 @@ public class BumbleMoster : MonoBehaviour
         Collider otherCollider = collision.collider;
         if (other.CompareTag ("Skill1"))
         {
-            ProjectileMover skill1 = otherCollider.GetComponent<ProjectileMover> ();
-            Wound (skill1.SkillDamage);
+            ProjectileMover projectileMover = otherCollider.GetComponent<ProjectileMover> ();
+            Wound (projectileMover.SkillDamage);
             // Each Skill1 hit lowers defence by 1, but never below 1; the lowered value lasts
             // until the next OnEnable.
             NowDef = (NowDef - 1) > 0 ? NowDef - 1 : NowDef;
         }
         else if (other.CompareTag ("Skill2"))
         {
-            ProjectileMover skill1 = otherCollider.GetComponent<ProjectileMover> ();
-            Wound (skill1.SkillDamage);
+            ProjectileMover projectileMover = otherCollider.GetComponent<ProjectileMover> ();
+            Wound (projectileMover.SkillDamage);
         }
     }
     //攻击事件
@@ -199,8 +199,8 @@ public class BumbleMoster : MonoBehaviour
     {
         // Called from the attack animation; it checks a 0.4 radius sphere 1 forward and 1.3 up, on
         // the Player layer only.
-        Collider[] collider3s = Physics.OverlapSphere (transform.position + transform.forward + transform.up * 1.3f, 0.4f, 1 << LayerMask.NameToLayer ("Player"));
-        foreach (var item in collider3s)
+        Collider[] colliders = Physics.OverlapSphere (transform.position + transform.forward + transform.up * 1.3f, 0.4f, 1 << LayerMask.NameToLayer ("Player"));
+        foreach (var item in colliders)
         {
             print (item.gameObject.name + "被小蜜蜂撞到啦");
             item.GetComponent<TestPlayer> ().Wound (Atk);
@@ -215,11 +215,11 @@ public class BumbleMoster : MonoBehaviour
         {
             Vector3 OriginToTarget = obj.transform.position - transform.position;
             DistanceToPlayer = OriginToTarget.magnitude;
-            Vector3 origin = transform.rotation * Vector3.forward;
+            Vector3 MosterFacing = transform.rotation * Vector3.forward;
             // The angle between facing and the player; within 35 degrees on either side counts as
             // seen.
-            var anglet = Mathf.Acos (Vector3.Dot (OriginToTarget.normalized, origin.normalized)) * Mathf.Rad2Deg;
-            if (anglet <= 35)
+            var angle = Mathf.Acos (Vector3.Dot (OriginToTarget.normalized, MosterFacing.normalized)) * Mathf.Rad2Deg;
+            if (angle <= 35)
             {
                 CurrentState = MosterAgentState.FollowUp;
                 if (DistanceToPlayer < 1.5f)
@@ -230,10 +230,10 @@ public class BumbleMoster : MonoBehaviour
             }
             else
             {
-                float speedScanle = TestPlayer.SpeedScale;
+                float speedScale = TestPlayer.SpeedScale;
                 // Out of view, a player within 3 units moving with SpeedScale above 1 is still
                 // noticed.
-                if (DistanceToPlayer < 3 && speedScanle > 1)
+                if (DistanceToPlayer < 3 && speedScale > 1)
                 {
                     CurrentState = MosterAgentState.FollowUp;
                     if (DistanceToPlayer < 1.5f)

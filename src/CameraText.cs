@@ -30,15 +30,15 @@ public class CameraText : MonoBehaviour
 
     void Update()
     {
-        // The camera follows first and then rotates, and SrollView places it again from the final
+        // The camera follows first and then rotates, and ScrollView places it again from the final
         // offset.
         transform.position = PlayerTransform.position + offsetPosition;
         RotateView();
-        SrollView();
+        ScrollView();
     }
 
     //远近视角滚轮滚动
-    private void SrollView()
+    private void ScrollView()
     {
         float scrollMagnitude = offsetPosition.magnitude;
         scrollMagnitude += Input.GetAxis("Mouse ScrollWheel") * scrollspeed;

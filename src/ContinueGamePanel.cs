@@ -12,7 +12,7 @@ public class ContinueGamePanel : BasePanel
     public Button SerchSureButton;
     public Button SerchExitButton;
     public Transform FilePlayerPos;
-    private GameObject PalyerGameObj;
+    private GameObject PlayerGameObj;
     //玩家属性控件
     public Text HpValue;
     public Text PhyValue;
@@ -37,14 +37,14 @@ public class ContinueGamePanel : BasePanel
         {
             if(UID!= "")
             {
-                // JsonButtonIndexList holds save UIDs in the same order as JsonUIDButtonList, so a
+                // JsonButtonUIDList holds save UIDs in the same order as JsonUIDButtonList, so a
                 // position in one list names the matching button in the other.
-                foreach(int Index in JsonButtonIndexList)
+                foreach(int ButtonUID in JsonButtonUIDList)
                 {
-                    if(int.TryParse(UID, out int SerchUID) && Index == SerchUID)
+                    if(int.TryParse(UID, out int SearchUID) && ButtonUID == SearchUID)
                     {
                         RectTransform item0 = JsonUIDButtonList[0].GetComponent<RectTransform>();
-                        RectTransform itemc = JsonUIDButtonList[JsonButtonIndexList.IndexOf(Index)].GetComponent<RectTransform>();
+                        RectTransform itemc = JsonUIDButtonList[JsonButtonUIDList.IndexOf(ButtonUID)].GetComponent<RectTransform>();
 						//第一个Button和目标Button交换位置
 						Vector3 vce = item0.position;
                         item0.position = itemc.position;
@@ -53,14 +53,14 @@ public class ContinueGamePanel : BasePanel
                         // Otherwise a button's list position no longer matches its UID, and the
                         // click handler reads the wrong save.
                         tempButton = JsonUIDButtonList[0];
-                        JsonUIDButtonList[0] = JsonUIDButtonList[JsonButtonIndexList.IndexOf(Index)];
-                        JsonUIDButtonList[JsonButtonIndexList.IndexOf(Index)] = tempButton;
-                        // The position is saved before slot 0 is overwritten. After the write,
-                        // IndexOf(Index) returns 0, so line 55 reads back the same value.
-                        int temp = JsonButtonIndexList.IndexOf(Index);
-                        tempUID = JsonButtonIndexList[0];
-                        JsonButtonIndexList[0] = JsonButtonIndexList[JsonButtonIndexList.IndexOf(Index)];
-                        JsonButtonIndexList[temp] = tempUID;
+                        JsonUIDButtonList[0] = JsonUIDButtonList[JsonButtonUIDList.IndexOf(ButtonUID)];
+                        JsonUIDButtonList[JsonButtonUIDList.IndexOf(ButtonUID)] = tempButton;
+                        // The position is saved before slot 0 is overwritten: after that write,
+                        // IndexOf(ButtonUID) returns 0.
+                        int temp = JsonButtonUIDList.IndexOf(ButtonUID);
+                        tempUID = JsonButtonUIDList[0];
+                        JsonButtonUIDList[0] = JsonButtonUIDList[JsonButtonUIDList.IndexOf(ButtonUID)];
+                        JsonButtonUIDList[temp] = tempUID;
                         // UIDs are taken as unique, so the search stops at the first match.
                         break;
                     }
@@ -90,9 +90,9 @@ public class ContinueGamePanel : BasePanel
             Buttonitem.onClick.AddListener(() =>
             {
                 //数据转换保存
-                // The button's UID, kept at its position in JsonButtonIndexList, finds its save in
+                // The button's UID, kept at its position in JsonButtonUIDList, finds its save in
                 // PlayerDataList, whatever order a search has put the buttons in.
-                int Index = JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList.FindIndex(p => p.UID == JsonButtonIndexList[JsonUIDButtonList.IndexOf(Buttonitem)]);
+                int Index = JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList.FindIndex(p => p.UID == JsonButtonUIDList[JsonUIDButtonList.IndexOf(Buttonitem)]);
                 HpValue.text = JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].PlayerHp.ToString();
                 PhyValue.text = JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].PlayerPhy.ToString();
                 AtkValue.text = JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].PlayerAtk.ToString();
@@ -120,18 +120,18 @@ public class ContinueGamePanel : BasePanel
                 //如果玩家没删除,模型随着不同玩家而变化
                 if(FilePlayerPos.childCount!= 0)
                 {
-                    Destroy(PalyerGameObj);
+                    Destroy(PlayerGameObj);
                 }
-                PalyerGameObj = Instantiate(Resources.Load<GameObject>(JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].PlayerResourceName));
-                PalyerGameObj.transform.SetParent(FilePlayerPos,false);
+                PlayerGameObj = Instantiate(Resources.Load<GameObject>(JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[Index].PlayerResourceName));
+                PlayerGameObj.transform.SetParent(FilePlayerPos,false);
                 // Moves the whole model hierarchy to the UI layer, so the layer-masked raycast in
                 // Update can hit it.
-                SetLayerRecursively(PalyerGameObj,LayerMask.NameToLayer("UI"));
+                SetLayerRecursively(PlayerGameObj,LayerMask.NameToLayer("UI"));
                 //拖拽玩家时旋转
                 //关闭CharacterController(UI中状态),不接受射线检测
-                Destroy(PalyerGameObj.transform.GetComponent<CharacterController>());
+                Destroy(PlayerGameObj.transform.GetComponent<CharacterController>());
                 //添加碰撞器在玩家身上
-                CapsuleCollider collider = PalyerGameObj.AddComponent<CapsuleCollider>();
+                CapsuleCollider collider = PlayerGameObj.AddComponent<CapsuleCollider>();
                 collider.isTrigger = true;
                 // The capsule is centred at 0.93 with a height of 1.97, so it covers the model
                 // from the ground up to about head height.
@@ -157,7 +157,7 @@ public class ContinueGamePanel : BasePanel
                 (JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[i].UID.ToString()
                 ,JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[i].PlayerName);
             JsonUIDButtonList.Add(buttonUID);
-            JsonButtonIndexList.Add(JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[i].UID);
+            JsonButtonUIDList.Add(JsonPlayerGameDataMgr.Instance.playerData.PlayerDataList[i].UID);
         }
     }
 
@@ -171,7 +171,7 @@ public class ContinueGamePanel : BasePanel
         }
     }
     private List<Button> JsonUIDButtonList = new List<Button>();
-    private List<int> JsonButtonIndexList = new List<int>();
+    private List<int> JsonButtonUIDList = new List<int>();
     //存储Json存档ID
     private Button tempButton;
     private int tempUID;

@@ -55,13 +55,13 @@ public class JsonPlayerGameDataMgr
     }
 
     /// <summary>
-    /// Index is compared with UID, not list position; returns null when no player has that UID.
+    /// Returns null when no player has that UID.
     /// </summary>
-    public PlayerInfo GetNowPlayer(int Index)
+    public PlayerInfo GetNowPlayer(int UID)
     {
         for (int i = 0; i < playerData.PlayerDataList.Count; i++)
         {
-            if (playerData.PlayerDataList[i].UID == Index)
+            if (playerData.PlayerDataList[i].UID == UID)
             {
                 return playerData.PlayerDataList[i];
             }

@@ -50,8 +50,8 @@ public class MainPlayer : MonoBehaviour
             obj.transform.position = new Vector3(0, 0, 0);
             obj.transform.rotation = Quaternion.Euler(0, 0, 0);
             //初始化敌人
-            MosterInfo i = JsonPlayerGameDataMgr.Instance.GetNowMosterInfo((int)MosterName.Egglet);
-            mosterobj = Pool.Instance.GetObj(i.ResourcesName);
+            MosterInfo eggletinfo = JsonPlayerGameDataMgr.Instance.GetNowMosterInfo((int)MosterName.Egglet);
+            mosterobj = Pool.Instance.GetObj(eggletinfo.ResourcesName);
             mosterobj.AddComponent<EggletMoster>();
             mosterobj.gameObject.transform.position = new Vector3(0, 0, 3);
             mosterobj.gameObject.transform.rotation = Quaternion.Euler(0, 90, 0);
@@ -107,8 +107,8 @@ public class MainPlayer : MonoBehaviour
 
             //初始化敌人
             //实例化第一场景中的敌人
-            MosterInfo i = JsonPlayerGameDataMgr.Instance.GetNowMosterInfo((int)MosterName.Bat);
-            mosterobj = Pool.Instance.GetObj(i.ResourcesName);
+            MosterInfo batinfo = JsonPlayerGameDataMgr.Instance.GetNowMosterInfo((int)MosterName.Bat);
+            mosterobj = Pool.Instance.GetObj(batinfo.ResourcesName);
             mosterobj.AddComponent<BatMoster>();
             //怪物位置
             mosterobj.gameObject.transform.position = new Vector3(7, 0, 14);
@@ -168,8 +168,8 @@ public class MainPlayer : MonoBehaviour
             mosterobj7.gameObject.transform.position = new Vector3(36, 0, 152);
             mosterobj7.gameObject.transform.rotation = Quaternion.Euler(0, 90, 0);
 
-            MosterInfo spiderinfo4 = JsonPlayerGameDataMgr.Instance.GetNowMosterInfo((int)MosterName.Boss);
-            BossObj = Pool.Instance.GetObj(spiderinfo4.ResourcesName);
+            MosterInfo bossinfo = JsonPlayerGameDataMgr.Instance.GetNowMosterInfo((int)MosterName.Boss);
+            BossObj = Pool.Instance.GetObj(bossinfo.ResourcesName);
             BossObj.AddComponent<BossShadow>();
             BossObj.gameObject.transform.position = new Vector3(-19, 0, 220);
             BossObj.gameObject.transform.rotation = Quaternion.Euler(0, 120, 0);
@@ -212,25 +212,25 @@ public class MainPlayer : MonoBehaviour
                 // Respawn happens 3 seconds after all six monsters are inactive.
                 if (time <= 0)
                 {
-                    MosterInfo i = JsonPlayerGameDataMgr.Instance.GetNowMosterInfo((int)MosterName.Egglet);
+                    MosterInfo eggletinfo = JsonPlayerGameDataMgr.Instance.GetNowMosterInfo((int)MosterName.Egglet);
                     // The respawned objects come back from the pool with their existing
                     // components, so OnEnable resets their stats. Spawn poses come from EnterPool.
-                    mosterobj = Pool.Instance.GetObj(i.ResourcesName);
+                    mosterobj = Pool.Instance.GetObj(eggletinfo.ResourcesName);
 
                     //怪物重生
-                    MosterInfo iinfo = JsonPlayerGameDataMgr.Instance.GetNowMosterInfo((int)MosterName.Bat);
-                    mosterobj2 = Pool.Instance.GetObj(iinfo.ResourcesName);
+                    MosterInfo batinfo = JsonPlayerGameDataMgr.Instance.GetNowMosterInfo((int)MosterName.Bat);
+                    mosterobj2 = Pool.Instance.GetObj(batinfo.ResourcesName);
 
-                    MosterInfo info3 = JsonPlayerGameDataMgr.Instance.GetNowMosterInfo((int)MosterName.Bumble);
-                    mosterobj3 = Pool.Instance.GetObj(info3.ResourcesName);
-                    MosterInfo info4 = JsonPlayerGameDataMgr.Instance.GetNowMosterInfo((int)MosterName.Bat);
-                    mosterobj4 = Pool.Instance.GetObj(info4.ResourcesName);
+                    MosterInfo bumbleinfo = JsonPlayerGameDataMgr.Instance.GetNowMosterInfo((int)MosterName.Bumble);
+                    mosterobj3 = Pool.Instance.GetObj(bumbleinfo.ResourcesName);
+                    MosterInfo batinfo2 = JsonPlayerGameDataMgr.Instance.GetNowMosterInfo((int)MosterName.Bat);
+                    mosterobj4 = Pool.Instance.GetObj(batinfo2.ResourcesName);
 
-                    MosterInfo info5 = JsonPlayerGameDataMgr.Instance.GetNowMosterInfo((int)MosterName.Phantom);
-                    mosterobj5 = Pool.Instance.GetObj(info5.ResourcesName);
+                    MosterInfo phantominfo = JsonPlayerGameDataMgr.Instance.GetNowMosterInfo((int)MosterName.Phantom);
+                    mosterobj5 = Pool.Instance.GetObj(phantominfo.ResourcesName);
 
-                    MosterInfo info6 = JsonPlayerGameDataMgr.Instance.GetNowMosterInfo((int)MosterName.Spider);
-                    mosterobj6 = Pool.Instance.GetObj(info6.ResourcesName);
+                    MosterInfo spiderinfo = JsonPlayerGameDataMgr.Instance.GetNowMosterInfo((int)MosterName.Spider);
+                    mosterobj6 = Pool.Instance.GetObj(spiderinfo.ResourcesName);
                     time = 3;
                 }
             }

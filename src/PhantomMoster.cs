@@ -141,9 +141,9 @@ public class PhantomMoster : BaseMoster
         if (tempdistance.magnitude > Distance)
         {
             Vector3 MosterForward = vector3s[i] - gameObject.transform.position;
-            Vector3 v3_0 = transform.rotation * Vector3.forward;
+            Vector3 MosterFacing = transform.rotation * Vector3.forward;
             
-            if (Mathf.Acos(Vector3.Dot(MosterForward.normalized, v3_0.normalized)) * Mathf.Rad2Deg >0.5f)
+            if (Mathf.Acos(Vector3.Dot(MosterForward.normalized, MosterFacing.normalized)) * Mathf.Rad2Deg >0.5f)
             {
                 Quaternion MosterTargetRotation = Quaternion.LookRotation(vector3s[i] - gameObject.transform.position);
                 transform.rotation = turnAngleAnimator(transform.rotation, MosterTargetRotation, MosterTurnRotationSpeed);
@@ -187,9 +187,9 @@ public class PhantomMoster : BaseMoster
     }
 
 
-    public override void Back(Vector3 InitPosition,Quaternion InitRotaion)
+    public override void Back(Vector3 InitPosition,Quaternion InitRotation)
     {
-        base.Back(InitPosition, InitRotaion);
+        base.Back(InitPosition, InitRotation);
         
         // Radian comparison, about 2.9 degrees of tolerance before walking home.
         if (Mathf.Acos(Vector3.Dot(((InitPosition - gameObject.transform.position).normalized), transform.forward.normalized)) < 0.05f)
@@ -237,9 +237,9 @@ public class PhantomMoster : BaseMoster
             {
                 Vector3 tempCharacterDis = scanCollider[0].transform.position - this.transform.position;
                 float tempDis = tempCharacterDis.magnitude;
-                Vector3 v3_0 = transform.rotation * Vector3.forward;
+                Vector3 MosterFacing = transform.rotation * Vector3.forward;
                 // Wider sight cone, 60 degrees either side of forward.
-                if (Mathf.Acos(Vector3.Dot(tempCharacterDis.normalized, v3_0.normalized)) * Mathf.Rad2Deg <= 60)
+                if (Mathf.Acos(Vector3.Dot(tempCharacterDis.normalized, MosterFacing.normalized)) * Mathf.Rad2Deg <= 60)
                 {
                     Quaternion MosterTargetRotation = Quaternion.LookRotation(tempCharacterDis);
                     transform.rotation = turnAngleAnimator(transform.rotation, MosterTargetRotation, MosterTurnRotationSpeed);
@@ -304,11 +304,11 @@ public class PhantomMoster : BaseMoster
     /// <summary>
     /// Uses MosterTurnRotationSpeed, not the third argument, scaled by SpeedScale.
     /// </summary>
-    public Quaternion turnAngleAnimator(Quaternion FormRotation, Quaternion TargetRotation, float TurnRoationSpeed, int SpeedScale = 1)
+    public Quaternion turnAngleAnimator(Quaternion FromRotation, Quaternion TargetRotation, float TurnRotationSpeed, int SpeedScale = 1)
     {
         MosterAnimator.SetFloat("FlyForward", 0.2f);
-        FormRotation = Quaternion.Slerp(FormRotation, TargetRotation, Time.deltaTime * MosterTurnRotationSpeed*SpeedScale);
-        return FormRotation;
+        FromRotation = Quaternion.Slerp(FromRotation, TargetRotation, Time.deltaTime * MosterTurnRotationSpeed*SpeedScale);
+        return FromRotation;
     }
 
     public void AddVector3(Vector3 position)

@@ -19,7 +19,7 @@ public class PlayerInfoPanel : BasePanel
     public Text Skill2NameValue;
     public Text FianlSkillNameValue;
 
-    private TestPlayer PlayerInfo;
+    private TestPlayer Player;
     private GameObject PlayerObj;
     
     public override void Init()
@@ -27,13 +27,13 @@ public class PlayerInfoPanel : BasePanel
         // Reads the player's stats once, when the panel is set up, so the values shown are a
         // snapshot.
         PlayerObj = GameObject.FindGameObjectWithTag("Player");
-        PlayerInfo = PlayerObj.GetComponent<TestPlayer>();
+        Player = PlayerObj.GetComponent<TestPlayer>();
         //基础属性
-        HpValue.text = PlayerInfo.Hp.ToString();
-        PhyValue.text = PlayerInfo.Phy.ToString();
-        AtkValue.text = PlayerInfo.Atk.ToString();
-        DefValue.text = PlayerInfo.Def.ToString();
-        PlayerName.text = PlayerInfo.PlayerName;
+        HpValue.text = Player.Hp.ToString();
+        PhyValue.text = Player.Phy.ToString();
+        AtkValue.text = Player.Atk.ToString();
+        DefValue.text = Player.Def.ToString();
+        PlayerName.text = Player.PlayerName;
         // Key bindings are loaded before indexing. Slots 9, 10 and 11 are the three skill keys,
         // the same slots PlayerMainPanel uses.
         XMLGameDataMgr.Instance.LoadKeyCode();

@@ -29,7 +29,7 @@ public class PlayerMainPanel : BasePanel
     public Text Skill3Text;
     
 
-    private TestPlayer PlayerInfo;
+    private TestPlayer Player;
     private GameObject PlayerObj;
 
     public override void Init() 
@@ -41,12 +41,12 @@ public class PlayerMainPanel : BasePanel
         Skill2Text.text += XMLGameDataMgr.Instance.operationKeyCodeData.KeyCodeList[10].KeyName;
         Skill3Text.text += XMLGameDataMgr.Instance.operationKeyCodeData.KeyCodeList[11].KeyName;
         PlayerObj = GameObject.FindGameObjectWithTag("Player");
-        PlayerInfo = PlayerObj.GetComponent<TestPlayer>();
+        Player = PlayerObj.GetComponent<TestPlayer>();
         //初始化玩家数值
-        InitHp = PlayerInfo.InitHp;
-        InitPhy = PlayerInfo.InitPhy;
-        Hp = PlayerInfo.InitHp;
-        Phy = PlayerInfo.InitPhy;
+        InitHp = Player.InitHp;
+        InitPhy = Player.InitPhy;
+        Hp = Player.InitHp;
+        Phy = Player.InitPhy;
         PlayerInfo playerInfo = JsonPlayerGameDataMgr.Instance.GetNowPlayer(JsonPlayerGameDataMgr.IndexJsonUID);
         PlayerName.text = playerInfo.PlayerName;
     }
@@ -55,9 +55,9 @@ public class PlayerMainPanel : BasePanel
     {
         // The player is looked up again every frame, so a replaced player object is picked up.
         PlayerObj = GameObject.FindGameObjectWithTag("Player");
-        PlayerInfo = PlayerObj.GetComponent<TestPlayer>();
-        Hp = PlayerInfo.Hp;
-        Phy = PlayerInfo.Phy;
+        Player = PlayerObj.GetComponent<TestPlayer>();
+        Hp = Player.Hp;
+        Phy = Player.Phy;
         //BossHp状态
         BossToPlayer();
         print("PlayerMainPanel"+ Phy);

@@ -226,9 +226,9 @@ public class SpiderMoster : BaseMoster
     /// <summary>
     /// 怪物归位
     /// </summary>
-    public override void Back(Vector3 InitPosition, Quaternion InitRotaion)
+    public override void Back(Vector3 InitPosition, Quaternion InitRotation)
     {
-        base.Back(InitPosition, InitRotaion);
+        base.Back(InitPosition, InitRotation);
         // Acos here returns radians, so 0.05 is roughly 2.9 degrees. The monster walks only when
         // nearly facing home, and it stops within 0.5 of the spawn point.
         if (Mathf.Acos(Vector3.Dot((InitPosition - this.gameObject.transform.position).normalized, transform.forward.normalized)) < 0.05f)
@@ -350,17 +350,17 @@ public class SpiderMoster : BaseMoster
     /// <summary>
     /// 控制转向角度动画
     /// </summary>
-    /// <param name="FormRotation"></param>
+    /// <param name="FromRotation"></param>
     /// <param name="TargetRotation"></param>
-    public Quaternion turnAngleAnimator(Quaternion FormRotation, Quaternion TargetRotation, float TurnRoationSpeed, int SpeedScale = 1)
+    public Quaternion turnAngleAnimator(Quaternion FromRotation, Quaternion TargetRotation, float TurnRotationSpeed, int SpeedScale = 1)
     {
         // Any turn also sets the walk blend to 0.2, so turning in place plays the walk animation.
         MosterAnimator.SetFloat("MoveForward", 0.2f);
         // The speed parameter is ignored; the field MosterTurnRotationSpeed is used instead,
         // scaled by SpeedScale. Each Slerp covers a fraction of the remaining angle, so turning
         // slows as it nears the target.
-        FormRotation = Quaternion.Slerp(FormRotation, TargetRotation, Time.deltaTime * MosterTurnRotationSpeed * SpeedScale);
-        return FormRotation;
+        FromRotation = Quaternion.Slerp(FromRotation, TargetRotation, Time.deltaTime * MosterTurnRotationSpeed * SpeedScale);
+        return FromRotation;
     }
 
     /// <summary>

@@ -38,7 +38,7 @@ public class TestPlayer : MonoBehaviour
     private float BuffTime = 8;
 
     //大招特效预设体
-    private GameObject FianlSkillBuffEffectPrefab;
+    private GameObject FinalSkillBuffEffectPrefab;
 
     private bool isBuffTime;
 
@@ -91,7 +91,7 @@ public class TestPlayer : MonoBehaviour
         if (isBuffTime && BuffTime <= 0)
         {
             //实现实现大招Buff效果的消失
-            StartCoroutine(Die("Effects/FinalSkillBuffGreen", FianlSkillBuffEffectPrefab, 0.3f));
+            StartCoroutine(EnterPool("Effects/FinalSkillBuffGreen", FinalSkillBuffEffectPrefab, 0.3f));
             Atk -= 3;
             Def -= 2;
             BuffTime = 8;
@@ -102,9 +102,9 @@ public class TestPlayer : MonoBehaviour
             BuffTime -= Time.deltaTime;
 
             //实现大招Buff效果的跟随效果
-            if (FianlSkillBuffEffectPrefab)
+            if (FinalSkillBuffEffectPrefab)
             {
-                FianlSkillBuffEffectPrefab.transform.position = transform.position;
+                FinalSkillBuffEffectPrefab.transform.position = transform.position;
             }
         }
 
@@ -338,7 +338,7 @@ public class TestPlayer : MonoBehaviour
         XMLGameDataMgr.Instance.loadMusicSoundData();
 
         // The player object goes back to the pool under its own name after 3 seconds.
-        StartCoroutine(Die(this.gameObject.name, this.gameObject, 3));
+        StartCoroutine(EnterPool(this.gameObject.name, this.gameObject, 3));
 
         UIManager.Instance.ShowPanel<PlayerDiePanel>(false);
     }
@@ -448,9 +448,9 @@ public class TestPlayer : MonoBehaviour
         //实现大招
         GameObject effectPrefab = Pool.Instance.GetObj("Effects/FinalSkillDamageGreen");
         // Kept in a field so Update can move it with the player and pool it when the buff ends.
-        FianlSkillBuffEffectPrefab = Pool.Instance.GetObj("Effects/FinalSkillBuffGreen");
+        FinalSkillBuffEffectPrefab = Pool.Instance.GetObj("Effects/FinalSkillBuffGreen");
         isBuffTime = true;
-        FianlSkillBuffEffectPrefab.transform.position = effectPrefab.transform.position = this.transform.position;
+        FinalSkillBuffEffectPrefab.transform.position = effectPrefab.transform.position = this.transform.position;
         //整个检测
         BuffTime = 8;
         // Half-extents 6, 0.4, 7 give a 12 × 0.8 × 14 box centred on the player. It is aligned to
@@ -487,7 +487,7 @@ public class TestPlayer : MonoBehaviour
         Atk += 3;
         Def += 2;
         // Returned to the pool after the default 0.3 seconds.
-        StartCoroutine(Die("Effects/FinalSkillDamageGreen", effectPrefab));
+        StartCoroutine(EnterPool("Effects/FinalSkillDamageGreen", effectPrefab));
     }
 
     public void WoundEffectEvent()
@@ -495,7 +495,7 @@ public class TestPlayer : MonoBehaviour
         // Placed 0.8 up and 0.3 behind the player, and pooled again after 1 second.
         GameObject effectPrefab = Pool.Instance.GetObj("Effects/BloodEffct");
         effectPrefab.transform.position = this.gameObject.transform.position + this.gameObject.transform.up * 0.8f + transform.forward * -0.3f;
-        StartCoroutine(Die("Effects/BloodEffct", effectPrefab,1));
+        StartCoroutine(EnterPool("Effects/BloodEffct", effectPrefab,1));
     }
     #endregion
 
@@ -537,7 +537,7 @@ public class TestPlayer : MonoBehaviour
         return null;
     }
     //回池协程
-    private IEnumerator Die(string name, GameObject obj, float time = 0.3f)
+    private IEnumerator EnterPool(string name, GameObject obj, float time = 0.3f)
     {
         // name must be the key the object was taken from Pool with, so it returns to the same
         // pool.

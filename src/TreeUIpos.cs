@@ -25,7 +25,7 @@ public class TreeUIpos : MonoBehaviour
             Tree = Pool.Instance.GetObj("Prefabs/Trees/Tree2");
             Tree.transform.position = new Vector3(5.73f, 0.8f, 80.58f); 
             Tree.transform.localScale = new Vector3(1.5f,1.5f,1.5f);
-            StartCoroutine(ShowVictoy());
+            StartCoroutine(ShowVictory());
         }
     }
     public void CheckPlayer()
@@ -44,7 +44,7 @@ public class TreeUIpos : MonoBehaviour
     /// <summary>
     /// 协程延迟显示胜利界面
     /// </summary>
-    IEnumerator ShowVictoy()
+    IEnumerator ShowVictory()
     {
         // The 3 second WaitForSeconds uses scaled time, so it will not finish while timeScale is
         // 0.

@@ -103,7 +103,7 @@ public class XMLGameDataMgr
     }
 
     //切换背景音乐
-    public void ChageMusicBack(int MusicIndex)
+    public void ChangeMusicBack(int MusicIndex)
     {
         // Does nothing until loadMusicBackData has created the source. The parameter hides the
         // static MusicIndex, which stays unchanged.
