@@ -149,8 +149,8 @@ public class BossShadow : BossMoster
         isDie = true;
         base.Die ();
         MosterAnimator.SetTrigger ("Die");
-        // Music entry 2 is selected and the music settings are reloaded, which switches the track
-        // on death.
+        // Sound entry 2 is selected and the sound settings are reloaded, which plays the boss's
+        // death sound.
         XMLGameDataMgr.MusicSoundIndex = 2;
         XMLGameDataMgr.Instance.loadMusicSoundData ();
         Speed = 0;

@@ -140,7 +140,7 @@ public class BossSpiderKing : BossMoster
         isDie = true;
         base.Die ();
         MosterAnimator.SetTrigger ("Die");
-        // Music entry 3 is selected and reloaded as the spider's death track.
+        // Sound entry 3 is selected and reloaded as the spider's death sound.
         XMLGameDataMgr.MusicSoundIndex = 3;
         XMLGameDataMgr.Instance.loadMusicSoundData ();
         Speed = 0;

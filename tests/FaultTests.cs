@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Faults that gave wrong results (issues 5, 8, 11, 15, 16 and 17).
+// Faults that gave wrong results.
 public class FaultTests : GameTest
 {
     static string Label(string name) => Find(name).GetComponent<Text>().text;
